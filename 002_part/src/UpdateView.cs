@@ -1,11 +1,9 @@
-using CString;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using LitJson;
 using System.Security.Cryptography;
-using UnityEngine.Networking;
 
 public class UpdateView : BaseView
 {

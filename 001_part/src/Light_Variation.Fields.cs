@@ -1,0 +1,9 @@
+public partial class Light_Variation
+{
+    public float minIntensity;
+    public float maxIntensity;
+    public float variationSpeed;
+    public bool enableVariation;
+    public bool increase;
+    public bool decrease;
+}

@@ -1,0 +1,4 @@
+public interface IRenderTick
+{
+    void Update(int count, float deltaTime);
+}

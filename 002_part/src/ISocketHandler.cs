@@ -1,0 +1,6 @@
+/// <summary>
+/// A C# handler of one command, kept by NetMgr.RegisterListener.
+/// </summary>
+public interface ISocketHandler
+{
+}

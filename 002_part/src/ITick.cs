@@ -1,0 +1,4 @@
+public interface ITick
+{
+    void Update(int count, float deltaTime);
+}

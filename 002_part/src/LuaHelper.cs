@@ -1,0 +1,4 @@
+public class LuaHelper
+{
+    public static bool Close;
+}

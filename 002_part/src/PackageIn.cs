@@ -1,0 +1,8 @@
+/// <summary>
+/// A received frame: its command and payload.
+/// </summary>
+public class PackageIn
+{
+    public int cmd;
+    public byte[] data;
+}

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in and the game's singletons are global, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a new install: no objects, no singletons, empty PlayerPrefs, a new
+/// persistent folder, and the servers' stand-in serving a fresh copy of its folder.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+	static GameServers servers;
+	protected readonly string persistent = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+	protected string www;
+
+	protected GameTest()
+	{
+		Engine.Reset();
+		foreach (var field in typeof(PathMgr).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => f.FieldType == f.DeclaringType && !f.IsInitOnly && !f.IsLiteral))
+			field.SetValue(null, null);
+		UpdateController.enabled = false;
+		PlayerPrefs.DeleteAll();
+		Application.loadedLevel = 0;
+		Application.isQuitting = false;
+		Application.openedURL = null;
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		AndroidJavaObject.calls.Clear();
+		Host.SetPaths(persistent);
+	}
+
+	/// <summary>Starts the servers' stand-in (once) on a fresh copy of its www folder.</summary>
+	protected void StartServers()
+	{
+		www = Path.Combine(persistent + "-www");
+		Copy(Path.Combine(AppContext.BaseDirectory, "www"), www);
+		if (servers == null) servers = new GameServers(www, 18080, 18081);
+		servers.Root = Path.GetFullPath(www);
+	}
+
+	/// <summary>Points the servers' stand-in at a folder that does not exist: every request fails.</summary>
+	protected void StopServers()
+	{
+		if (servers != null) servers.Root = Path.Combine(persistent, "no-server");
+	}
+
+	static void Copy(string from, string to)
+	{
+		foreach (var file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(to, Path.GetRelativePath(from, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
+		}
+	}
+
+	protected static bool Run(Func<bool> done, int frames = 3000)
+	{
+		return Host.Run(done, frames);
+	}
+
+	protected static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++) Engine.Frame();
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		if (LuaManager.inst != null) LuaManager.inst = null;
+	}
+}
