@@ -20,25 +20,31 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
+		PlayerPrefs.DeleteAll();
+		Restart();
+		Host.SetPaths(persistent);
+	}
+
+	/// <summary>As a new start of the app: files and PlayerPrefs stay, everything else goes.</summary>
+	protected static void Restart()
+	{
 		Engine.Reset();
 		foreach (var field in typeof(PathMgr).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 			.Where(f => f.FieldType == f.DeclaringType && !f.IsInitOnly && !f.IsLiteral))
 			field.SetValue(null, null);
 		UpdateController.enabled = false;
-		PlayerPrefs.DeleteAll();
 		Application.loadedLevel = 0;
 		Application.isQuitting = false;
 		Application.openedURL = null;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		AndroidJavaObject.calls.Clear();
-		Host.SetPaths(persistent);
 	}
 
 	/// <summary>Starts the servers' stand-in (once) on a fresh copy of its www folder.</summary>
 	protected void StartServers()
 	{
-		www = Path.Combine(persistent + "-www");
-		Copy(Path.Combine(AppContext.BaseDirectory, "www"), www);
+		www = persistent + "-www";
+		if (!Directory.Exists(www)) Copy(Path.Combine(AppContext.BaseDirectory, "www"), www);
 		if (servers == null) servers = new GameServers(www, 18080, 18081);
 		servers.Root = Path.GetFullPath(www);
 	}
