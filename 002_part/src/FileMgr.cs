@@ -29,7 +29,7 @@ public class FileMgr {
 			byte[] result = md5.ComputeHash(data);
 			string fileMD5 = "";
 			foreach (byte b in result) {
-				fileMD5 += Convert.ToString(b, 16);
+				fileMD5 += Convert.ToString(b, 16).PadLeft(2, '0');
 			}
 			return fileMD5;
 		} catch (FileNotFoundException e) {
