@@ -20,9 +20,7 @@ public class MaskGenerater
         {
             for (int y = 0; y < srcH; y++)
             {
-                // Reads the mask arrays with stride srcH but writes result with stride srcW, so
-                // this only matches when the masks are square.
-                int index = x + y * srcH;
+                int index = x + y * srcW;
                 Color base1 = baseColor[index];
                 Color east = eastColor[index];
                 Color south = southColor[index];
@@ -35,9 +33,7 @@ public class MaskGenerater
                     {
                         if (base1 == Color.black)
                         {
-                            // Written with SetPixel, but SetPixels(result) below replaces these
-                            // writes.
-                            texture2D.SetPixel(x, y, BLUE);
+                            result[x + y * srcW] = BLUE;
                             continue;
                         }
                     }

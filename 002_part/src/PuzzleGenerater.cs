@@ -62,8 +62,7 @@ public class PuzzleGenerater
         {
             for (int y = startY; y < endY; y++)
             {
-                // Uses stride srcH for both reads and writes, so the masks are assumed square.
-                int index = x + y * srcH;
+                int index = x + y * srcW;
                 Color base1 = bPixels[index];
                 Color e = ePixels[index];
                 Color s = sPixels[index];
@@ -73,7 +72,7 @@ public class PuzzleGenerater
                 {
                     if (base1 == Color.black)
                     {
-                        result[x + y * srcH] = Color.black;
+                        result[x + y * srcW] = Color.black;
                         continue;
                     }
                 }
@@ -110,15 +109,15 @@ public class PuzzleGenerater
 
                 if (resultColor.r != compColor.r)
                 {
-                    result[x + y * srcH] = new Color(1, 1, 1, 0);
+                    result[x + y * srcW] = new Color(1, 1, 1, 0);
                 }
                 else if (resultColor.g == compColor.g)
                 {
-                    result[x + y * srcH] = Color.black;
+                    result[x + y * srcW] = Color.black;
                 }
                 else
                 {
-                    result[x + y * srcH] = srcPixels[sX + sY * _srcImg.width];
+                    result[x + y * srcW] = srcPixels[sX + sY * _srcImg.width];
                 }
             }
         }
