@@ -21,13 +21,12 @@ public class Float : MonoBehaviour
         time += Time.deltaTime;
         // With init 40 and add -55, height returns to zero at 40/27.5 ≈ 1.45 seconds.
         posy = init * time + 0.5f * add * time * time;
-        this.gameObject.transform.localPosition = pos + new Vector3(0.0f, posy, 0.0f);
-        // The position is applied before this reset, so the landing frame may sit slightly below
-        // the start.
+        // Reset before the position is applied, so the landing frame sits on the start.
         if (posy <= 0.0f)
         {
             posy = 0.0f;
             time = 0.0f;
         }
+        this.gameObject.transform.localPosition = pos + new Vector3(0.0f, posy, 0.0f);
     }
 }

@@ -39,10 +39,10 @@ public class InputController : MonoBehaviour
 
     public void OnClickDuihua()
     {
-        // isBoadrOpen is never set to true here, so each click reopens the keyboard.
         if (!isBoadrOpen)
         {
             keyboard = TouchScreenKeyboard.Open(tempStr);
+            isBoadrOpen = true;
             
         }
     }
