@@ -276,19 +276,14 @@ using UnityEngine.Events;
         Socket client = state.WorkSocket;
 
         int bytesRead = client.EndReceive(ar);
-        // Both branches re-arm the receive, so reading continues until EndReceive or BeginReceive
-        // throws.
+        // Only a read that got bytes re-arms the receive; a zero-byte read means the peer closed
+        // the connection, so reading stops there.
         if( bytesRead > 0 )
         {
             state.MS.Write(state.Buffer, 0, bytesRead);
             // Runs on the socket callback thread; parsed packets are handed to the main thread
             // through mHandleQueue.
             state.Manager.handleReceive(state);
-            client.BeginReceive(state.Buffer, 0, 256, SocketFlags.None,
-                new AsyncCallback(ReceiveCallback), state);
-        }
-        else
-        {
             client.BeginReceive(state.Buffer, 0, 256, SocketFlags.None,
                 new AsyncCallback(ReceiveCallback), state);
         }
