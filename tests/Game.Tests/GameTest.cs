@@ -70,6 +70,16 @@ public abstract class GameTest : IDisposable
 		return Host.Run(done, frames);
 	}
 
+	/// <summary>What run writes to the console (the engine's Debug log).</summary>
+	protected static string Logged(Action run)
+	{
+		var old = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(TextWriter.Synchronized(log));
+		try { run(); } finally { Console.SetOut(old); }
+		return log.ToString();
+	}
+
 	protected static void Frames(int count)
 	{
 		for (int i = 0; i < count; i++) Engine.Frame();

@@ -48,10 +48,8 @@ public class LuaWrapTests : GameTest
 	public void CldBoxMeasuresMergesAndComparesFromLua()
 	{
 		new LuaManager();
-		var output = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(output);
-		var r = Lua(@"
+		object[] r = null;
+		var drawn = Logged(() => r = Lua(@"
 local a, b = CldBox.New(v(0,0,0), v(2,2,2)), CldBox.New(v(1,2,3), v(3,4,5))
 local s = tostring(a:Mins().x) .. tostring(a:Maxs().y) .. b:Center().y .. b:Lengths().z
 local m = CldBox.Merge(a, b)
@@ -62,10 +60,9 @@ CldBox.DrawLine(e, 0.5)
 return s, m.max.z, a.min.x, a.max.y, n, CldBox.Equal(a, e), CldBox.Contain(m, b), CldBox.Contain(b, m),
 	CldBox.Proximity(a, b), CldBox.Distance(CldBox.New(v(0,0,0), v(2,2,2)), CldBox.New(v(3,4,0), v(5,6,2))),
 	CldBox.Select(a, b, m), CldBox.Select(b, m, a), CldBox.Intersect(a, CldBox.New(v(2,3,2), v(4,4,4))),
-	CldBox.Intersect(a, CldBox.New(v(2.5,0,0), v(4,4,4))), pcall(CldBox.New, v(1,1,1))");
-		Console.SetOut(console);
+	CldBox.Intersect(a, CldBox.New(v(2.5,0,0), v(4,4,4))), pcall(CldBox.New, v(1,1,1))"));
 		Assert.Equal(new object[] { "0.02.03.02.0", 5.0, -1.0, 3.0, null, true, true, false, 12.0, 5.0, 1.0, 0.0, true, false, false, "invalid arguments to ctor method: CldBox.New" }, r);
-		Assert.Equal(12, output.ToString().Split('\n').Where(l => l.StartsWith("DrawLine")).Distinct().Count());
+		Assert.Equal(12, drawn.Split('\n').Where(l => l.StartsWith("DrawLine")).Distinct().Count());
 	}
 
 	[Fact]

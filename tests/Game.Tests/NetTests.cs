@@ -32,15 +32,6 @@ public class NetTests : GameTest
 		return typeof(NetMgr).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(net);
 	}
 
-	static string Logged(Action run)
-	{
-		var old = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(TextWriter.Synchronized(log));
-		try { run(); } finally { Console.SetOut(old); }
-		return log.ToString();
-	}
-
 	static int ClosedPort()
 	{
 		var listener = new TcpListener(IPAddress.Loopback, 0);

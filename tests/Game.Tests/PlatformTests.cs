@@ -20,15 +20,6 @@ public class PlatformTests : GameTest
 		return s;
 	}
 
-	static string Logged(Action act)
-	{
-		var log = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(log);
-		try { act(); } finally { Console.SetOut(console); }
-		return log.ToString();
-	}
-
 	[Fact]
 	public void AccountAndPayCallsReachJavaWithTheirArguments()
 	{

@@ -113,12 +113,7 @@ public class PuzzleTests : GameTest
 				var v = matrix.dataMatrix[r][c];
 				Assert.Equal((c < 2 ? 1 : 0, r < 1 ? -1 : 0, c > 0 ? -1 : 0, r > 0 ? 1 : 0), (v.E, v.S, v.W, v.N));
 			}
-		var log = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(log);
-		matrix.doOutPut();
-		Console.SetOut(console);
-		var lines = log.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+		var lines = Logged(matrix.doOutPut).Split('\n', StringSplitOptions.RemoveEmptyEntries);
 		Assert.Equal(2, lines.Length);
 		Assert.Equal("{→：0,↓：0,←：-1,↑：1}", lines[1].Substring(lines[1].LastIndexOf('{')));
 	}
