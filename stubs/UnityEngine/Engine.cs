@@ -488,16 +488,9 @@ namespace UnityEngine
 			set { localPosition = parentField == null ? value : value - parentField.position; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return parentField == null ? localEulerAngles : parentField.eulerAngles + localEulerAngles; }
-			set { localEulerAngles = parentField == null ? value : value - parentField.eulerAngles; }
-		}
-
 		public Transform parent
 		{
 			get { return parentField; }
-			set { SetParent(value); }
 		}
 
 		public void SetParent(Transform p)
@@ -544,16 +537,16 @@ namespace UnityEngine
 			return t;
 		}
 
+		public IEnumerator GetEnumerator()
+		{
+			return children.ToList().GetEnumerator();
+		}
+
 		public void SetAsLastSibling()
 		{
 			if (parentField == null) return;
 			parentField.children.Remove(this);
 			parentField.children.Add(this);
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return children.ToList().GetEnumerator();
 		}
 
 		// RectTransform's size, kept here so that a copy keeps it.

@@ -187,14 +187,11 @@ namespace UnityEngine
 
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			if (url.StartsWith("http://") || url.StartsWith("https://"))
 				task = Fetch(url, form);
 			else
 				task = Task.FromResult(ReadFile(url));
 		}
-
-		public string url { get; private set; }
 
 		static async Task<(byte[], string)> Fetch(string url, WWWForm form)
 		{

@@ -103,23 +103,7 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public class OnChangeEvent : UnityEvent<string>
-		{
-		}
-
-		string value = "";
 		public SubmitEvent onEndEdit = new SubmitEvent();
-		public OnChangeEvent onValueChanged = new OnChangeEvent();
-
-		public string text
-		{
-			get { return value; }
-			set
-			{
-				this.value = value;
-				onValueChanged.Invoke(value);
-			}
-		}
 	}
 
 	public class ScrollRect : MonoBehaviour
