@@ -6,19 +6,26 @@ using Xunit;
 
 public class ComponentTests : GameTest
 {
+	/// <summary>The highest and lowest intensity over that many frames.</summary>
+	static (float, float) Sweep(Light light, int frames)
+	{
+		float highest = 0, lowest = 10;
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Frame();
+			highest = System.Math.Max(highest, light.intensity);
+			lowest = System.Math.Min(lowest, light.intensity);
+		}
+		return (highest, lowest);
+	}
+
 	[Fact]
 	public void LightVariationSweepsBetweenItsLimits()
 	{
 		var go = new GameObject("Light");
 		var light = go.AddComponent<Light>();
 		go.AddComponent<Light_Variation>();
-		float highest = 0, lowest = 10;
-		for (int i = 0; i < 200; i++)
-		{
-			Engine.Frame();
-			highest = System.Math.Max(highest, light.intensity);
-			lowest = System.Math.Min(lowest, light.intensity);
-		}
+		var (highest, lowest) = Sweep(light, 200);
 		Assert.InRange(highest, 2f, 2.03f);
 		Assert.InRange(lowest, 0.97f, 1f);
 	}
@@ -35,13 +42,7 @@ public class ComponentTests : GameTest
 		off.intensity = off2.intensity = 1.5f;
 		Frames(10);
 		Assert.InRange(light.intensity, 1.39f, 1.41f);
-		float highest = 0, lowest = 10;
-		for (int i = 0; i < 100; i++)
-		{
-			Engine.Frame();
-			highest = System.Math.Max(highest, light.intensity);
-			lowest = System.Math.Min(lowest, light.intensity);
-		}
+		var (highest, lowest) = Sweep(light, 100);
 		Assert.InRange(highest, 2f, 2.05f);
 		Assert.InRange(lowest, 0.95f, 1f);
 		Assert.Equal(1.5f, off.intensity);

@@ -65,6 +65,18 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
+	/// <summary>Where the game saves a resource: the writable Resources/Android folder.</summary>
+	protected string Saved(string key)
+	{
+		return Path.Combine(persistent, "Resources", "Android", key);
+	}
+
+	/// <summary>A MonoBehaviour on an active "MainObject", as the managers' ticker.</summary>
+	protected static MonoBehaviour MainObject()
+	{
+		return new GameObject("MainObject").AddComponent<MonoBehaviour>();
+	}
+
 	protected static bool Run(Func<bool> done, int frames = 3000)
 	{
 		return Host.Run(done, frames);
@@ -88,6 +100,5 @@ public abstract class GameTest : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
-		if (LuaManager.inst != null) LuaManager.inst = null;
 	}
 }

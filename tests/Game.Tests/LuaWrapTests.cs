@@ -23,17 +23,12 @@ public class LuaWrapTests : GameTest
 	static MonoBehaviour Ticker()
 	{
 		new LuaManager();
-		return new GameObject("MainObject").AddComponent<MonoBehaviour>();
+		return MainObject();
 	}
 
 	/// <summary>The native SDK stand-in's last call.</summary>
 	[DllImport("gangaOnlineUnityHelper")]
 	static extern IntPtr lastCall();
-
-	string Saved(string key)
-	{
-		return Path.Combine(persistent, "Resources", "Android", key);
-	}
 
 	/// <summary>The server's MD5 list (with game 5) as the writable one, as a finished hot update leaves it.</summary>
 	MonoBehaviour HotUpdated()

@@ -6,13 +6,6 @@ using Xunit;
 
 public class PlatformTests : GameTest
 {
-	class Ticker : MonoBehaviour { }
-
-	static MonoBehaviour Mono()
-	{
-		return new GameObject("MainObject").AddComponent<Ticker>();
-	}
-
 	static string Calls()
 	{
 		string s = string.Join(";", AndroidJavaObject.calls.Select(c => c.Key + "(" + string.Join(",", c.Value) + ")"));
@@ -127,7 +120,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void SavedImageLoadsBackAsASpriteOfItsSize()
 	{
-		ImageMgr.Inst.Init(Mono());
+		ImageMgr.Inst.Init(MainObject());
 		var tex = new Texture2D(4, 3);
 		tex.SetPixels(Enumerable.Repeat(Color.red, 12).ToArray());
 		UnityEngine.Object saved = null, loaded = null;
@@ -144,7 +137,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void MissingImageCallsBackNull()
 	{
-		ImageMgr.Inst.Init(Mono());
+		ImageMgr.Inst.Init(MainObject());
 		bool called = false;
 		ImageMgr.Inst.LoadImage("/none.jpg", 4, 3, o => called = o == null);
 		Assert.True(Run(() => called));
@@ -153,7 +146,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void ScreenshotIsWrittenAtTheEndOfTheFrame()
 	{
-		ScreenshotsMgr.Inst.Init(Mono());
+		ScreenshotsMgr.Inst.Init(MainObject());
 		ScreenshotsMgr.Inst.StartCapScreenshot();
 		string shot = persistent + "/jietu.png";
 		Assert.False(File.Exists(shot));
@@ -166,7 +159,7 @@ public class PlatformTests : GameTest
 	[Fact]
 	public void ShareWaitsForTheFileAndDesShotDeletesIt()
 	{
-		ScreenshotsMgr.Inst.Init(Mono());
+		ScreenshotsMgr.Inst.Init(MainObject());
 		string file = persistent + "/share.png";
 		int shared = 0;
 		ScreenshotsMgr.Inst.StartShare(file, () => shared++);
@@ -184,7 +177,7 @@ public class PlatformTests : GameTest
 	public void TouxiangReachesLuaOnceTheImageAppears()
 	{
 		new LuaManager().DoString("function xiangCeEditCallBack(t) head = t end");
-		ScreenshotsMgr.Inst.Init(Mono());
+		ScreenshotsMgr.Inst.Init(MainObject());
 		ScreenshotsMgr.Inst.SetTouxiang("head.jpg");
 		Frames(3);
 		Assert.Null(LuaManager.inst.DoString("return head")[0]);

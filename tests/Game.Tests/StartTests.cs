@@ -5,11 +5,6 @@ using Xunit;
 
 public class StartTests : GameTest
 {
-	string Saved(string key)
-	{
-		return Path.Combine(persistent, "Resources", "Android", key);
-	}
-
 	static T Popup<T>(string child)
 	{
 		var go = GameObject.Find("PopCanvas/NotificationDlg/" + child);
