@@ -102,9 +102,11 @@ return bind, class";
 			lua.PCall(1, 2, 0);
 			classRef = lua.Ref(LuaRegistry.Index);
 			bindRef = lua.Ref(LuaRegistry.Index);
-			otherRef = NewClass(null);
+			lua.NewTable();
+			otherRef = NewClass(0);
 			Set(otherRef, "__tostring", ToLua.op_ToString);
-			arrayRef = NewClass(null);
+			lua.NewTable();
+			arrayRef = NewClass(0);
 			Set(arrayRef, "__tostring", ToLua.op_ToString);
 			Set(arrayRef, "__index", ToLua.ArrayIndex);
 			Set(arrayRef, "__len", ToLua.ArrayLength);
@@ -239,13 +241,12 @@ return bind, class";
 			lua.Pop(1);
 		}
 
-		/// <summary>Makes the table on top of the stack (or a new one) a class; returns its registry reference.</summary>
-		int NewClass(int? baseRef)
+		/// <summary>Makes the table on top of the stack a class (base 0: none); returns its registry reference.</summary>
+		int NewClass(int baseRef)
 		{
-			if (baseRef == null) lua.NewTable();
 			lua.RawGetInteger(LuaRegistry.Index, classRef);
 			lua.Insert(-2);
-			if (baseRef > 0) lua.RawGetInteger(LuaRegistry.Index, baseRef.Value);
+			if (baseRef > 0) lua.RawGetInteger(LuaRegistry.Index, baseRef);
 			else lua.PushNil();
 			PushBound(ToLua.Collect);
 			lua.PCall(3, 1, 0);

@@ -201,8 +201,7 @@ namespace UnityEngine
 		internal static Object Instantiate(Object original)
 		{
 			var go = original as GameObject;
-			if (go == null) return original is Component c ? Copy(c.gameObject, null).GetComponent(c.GetType()) : original;
-			return Copy(go, null);
+			return go == null ? original : Copy(go, null);
 		}
 
 		static GameObject Copy(GameObject source, Transform parent)
