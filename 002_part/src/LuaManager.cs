@@ -22,6 +22,7 @@ public class LuaManager
         iTween_NamedValueColorWrap.Register(lua);
         ShakeWrap.Register(lua);
         UIUtilWrap.Register(lua);
+        UnityEngine_Events_UnityEvent_stringWrap.Register(lua);
         UnityEngine_UI_InputField_SubmitEventWrap.Register(lua);
         UpdateControllerWrap.Register(lua);
         UploadMgrWrap.Register(lua);

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// While isOn, each frame moves the object within +-move and turns it within +-rotate degrees around
-/// where it started; after time seconds it is put back and isOn turns off.
+/// where it started; after time seconds it is put back and isOn turns off. Turned off early, it is put back too.
 /// </summary>
 public class Shake : MonoBehaviour
 {
@@ -20,6 +20,10 @@ public class Shake : MonoBehaviour
     {
         if (!isOn)
         {
+            if (shaking)
+            {
+                PutBack();
+            }
             return;
         }
         if (!shaking)
@@ -32,14 +36,19 @@ public class Shake : MonoBehaviour
         elapsed += Time.deltaTime;
         if (elapsed >= time)
         {
-            transform.localPosition = startPosition;
-            transform.localEulerAngles = startAngles;
-            shaking = false;
+            PutBack();
             isOn = false;
             return;
         }
         transform.localPosition = startPosition + Offset(move);
         transform.localEulerAngles = startAngles + Offset(rotate);
+    }
+
+    private void PutBack()
+    {
+        transform.localPosition = startPosition;
+        transform.localEulerAngles = startAngles;
+        shaking = false;
     }
 
     private static Vector3 Offset(Vector3 range)

@@ -141,7 +141,7 @@ public class UploadMgr
         Texture2D tex;
         if (cacheTouXiang.TryGetValue(account, out tex))
         {
-            callback(null);
+            callback(Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)));
             return;
         }
         ticker.StartCoroutine(DoDownLoadPNG(account, spriteWidth, spriteHeight, callback));

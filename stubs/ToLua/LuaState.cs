@@ -77,6 +77,7 @@ return bind, class";
 		readonly Dictionary<int, object> objects = new Dictionary<int, object>();
 		readonly Dictionary<object, int> ids = new Dictionary<object, int>(new SameObject());
 		readonly Dictionary<Type, int> classes = new Dictionary<Type, int>();
+		internal readonly Dictionary<(Type, IntPtr), Delegate> delegates = new Dictionary<(Type, IntPtr), Delegate>();
 		internal int errorRef;
 		int objectsRef, bindRef, classRef, tracebackRef, otherRef, arrayRef, current, nextId;
 
@@ -117,9 +118,15 @@ return bind, class";
 			return states[Lua.FromIntPtr(L).MainThread.Handle];
 		}
 
+		/// <summary>The folder is searched by DoFile and, first, by require.</summary>
 		public void AddSearchPath(string path)
 		{
 			searchPaths.Add(Path.GetFullPath(path));
+			lua.GetGlobal("package");
+			lua.GetField(-1, "path");
+			lua.PushString(Path.Combine(Path.GetFullPath(path), "?.lua") + ";" + lua.ToString(-1, false));
+			lua.SetField(-3, "path");
+			lua.Pop(2);
 		}
 
 		/// <summary>Runs the first file of that name (".lua" added when it has no extension) in the search paths.</summary>

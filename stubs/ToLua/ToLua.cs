@@ -149,17 +149,23 @@ namespace LuaInterface
 			return (LuaFunction)ToVarObject(L, pos);
 		}
 
-		/// <summary>A Lua function as a delegate of type T that calls it with the delegate's arguments.</summary>
+		/// <summary>
+		/// A Lua function as a delegate of type T that calls it with the delegate's arguments; the same
+		/// function gives the same delegate, so that a listener added from Lua can be removed.
+		/// </summary>
 		public static Delegate CheckDelegate<T>(IntPtr L, int pos)
 		{
 			if (ToObject(L, pos) is T d) return (Delegate)(object)d;
+			var made = LuaState.Of(L).delegates;
+			var key = (typeof(T), Of(L).ToPointer(pos));
+			if (made.TryGetValue(key, out var known)) return known;
 			var func = CheckLuaFunction(L, pos);
 			if (func == null) return null;
 			var invoke = typeof(T).GetMethod("Invoke");
 			var parameters = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
 			var args = Expression.NewArrayInit(typeof(object), parameters.Select(p => Expression.Convert(p, typeof(object))));
 			var call = Expression.Call(Expression.Constant(func), typeof(LuaFunction).GetMethod("Call"), args);
-			return Expression.Lambda(typeof(T), Expression.Block(typeof(void), call), parameters).Compile();
+			return made[key] = Expression.Lambda(typeof(T), Expression.Block(typeof(void), call), parameters).Compile();
 		}
 
 		public static Vector3 ToVector3(IntPtr L, int pos)

@@ -3,6 +3,8 @@
 // default and pays nothing.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -42,24 +44,30 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Kept in one file under persistentDataPath, as a device keeps them across starts.</summary>
 	public static class PlayerPrefs
 	{
-		static readonly Dictionary<string, string> values = new Dictionary<string, string>();
+		static string FilePath
+		{
+			get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); }
+		}
+
+		static Dictionary<string, string> Load()
+		{
+			return File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
+		}
 
 		public static string GetString(string key)
 		{
 			string v;
-			return values.TryGetValue(key, out v) ? v : "";
+			return Load().TryGetValue(key, out v) ? v : "";
 		}
 
 		public static void SetString(string key, string value)
 		{
+			var values = Load();
 			values[key] = value;
-		}
-
-		public static void DeleteAll()
-		{
-			values.Clear();
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
 		}
 	}
 

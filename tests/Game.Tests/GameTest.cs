@@ -20,7 +20,6 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		PlayerPrefs.DeleteAll();
 		Restart();
 		Host.SetPaths(persistent);
 	}

@@ -113,6 +113,10 @@ need = DownLoadMgr.Inst.needUpdateCount", mono);
 		Assert.Contains("Game/puzzle.txt,7d2c967ea33a0344c3e5e24a0e97f1bc," + Saved("Game/puzzle.txt") + ",5,17", File.ReadAllText(Saved("MD5File.csv")));
 		Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
 		Assert.Equal(false, Lua("return DownLoadMgr.Inst:CheckNetCondition()")[0]);
+		Restart();
+		Assert.True(DownLoadMgr.Inst.CanPlayGame("5"));
+		Host.SetPaths(persistent + "-new");
+		Assert.False(DownLoadMgr.Inst.CanPlayGame("5"));
 	}
 
 	[Fact]
@@ -153,9 +157,9 @@ for i = 1, 4 do up:UploadLog('line ' .. i, 'log' .. i .. '.txt') end
 up:DownLoadNoticeConf(function(ok) notice = ok end)
 up:GetSpriteVector2(rect, sprite)", mono, new Texture2D(8, 6), sprite, rect);
 		Assert.True(Run(() => LuaManager.inst.DoString("return got1 and got2 and got3 and notice")[0] != null && Directory.GetFiles(Path.Combine(www, "file_server", "log")).Length == 3));
-		var r = Lua("return got1, got2, got3, Notice.title, UploadMgr.Inst.tryUploadLog");
-		foreach (Sprite s in r.Take(3)) Assert.Equal(new[] { 8f, 6f }, new[] { s.rect.width, s.rect.height });
-		Assert.Equal(new object[] { "Notice", 0.0 }, r.Skip(3));
+		var r = Lua("UploadMgr.Inst:DownLoadPNG('/acc.png', 1, 1, function(s) got4 = s end) return got1, got2, got3, got4, Notice.title, UploadMgr.Inst.tryUploadLog");
+		foreach (Sprite s in r.Take(4)) Assert.Equal(new[] { 8f, 6f }, new[] { s.rect.width, s.rect.height });
+		Assert.Equal(new object[] { "Notice", 0.0 }, r.Skip(4));
 		Assert.Equal(0xFF, File.ReadAllBytes(Path.Combine(www, "file_server", "upload", "acc.png"))[0]);
 		Assert.Equal("line 3", File.ReadAllText(Path.Combine(www, "file_server", "log", "log3.txt")));
 		Assert.Equal(new[] { 35f, 25f }, new[] { rect.sizeDelta.x, rect.sizeDelta.y });
@@ -246,6 +250,13 @@ return s, p, step, started", GameObject.Find("MainObject").GetComponent<Launcher
 		Assert.Equal(new Vector3(5, 5, 0), t.localPosition);
 		Assert.Equal(Vector3.zero, t.localEulerAngles);
 		Assert.Equal(false, Lua("return (...).isOn", t.GetComponent<Shake>())[0]);
+		Lua("local sh = ... sh.time = 10 sh.isOn = true", t.GetComponent<Shake>());
+		Frames(1);
+		Assert.NotEqual(new Vector3(5, 5, 0), t.localPosition);
+		Lua("(...).isOn = false", t.GetComponent<Shake>());
+		Frames(1);
+		Assert.Equal(new Vector3(5, 5, 0), t.localPosition);
+		Assert.Equal(Vector3.zero, t.localEulerAngles);
 	}
 
 	[Fact]
@@ -259,6 +270,36 @@ return s, p, step, started", GameObject.Find("MainObject").GetComponent<Launcher
 		toggle.isOn = true;
 		input.onEndEdit.Invoke("typed");
 		Assert.Equal(new object[] { true, "typed" }, Lua("return on, text"));
+	}
+
+	[Fact]
+	public void SubmitEventMadeInLuaAddsInvokesAndRemovesListeners()
+	{
+		new LuaManager();
+		Assert.Equal("a", Lua(@"
+local ev, got = UnityEngine.UI.InputField.SubmitEvent.New(), ''
+local function f(s) got = got .. s end
+ev:AddListener(f) ev:Invoke('a') ev:RemoveListener(f) ev:Invoke('b')
+return got")[0]);
+	}
+
+	[Fact]
+	public void RequireFindsModulesBesideMain()
+	{
+		string luaDir = LuaConst.luaDir;
+		LuaConst.luaDir = Directory.CreateDirectory(Path.Combine(persistent, "Lua")).FullName;
+		try
+		{
+			File.WriteAllText(Path.Combine(LuaConst.luaDir, "helper.lua"), "return { name = 'helper' }");
+			File.WriteAllText(Path.Combine(LuaConst.luaDir, "Main.lua"), "helper = require 'helper'");
+			new LuaManager();
+			LuaManager.inst.DoFile("Main.lua");
+			Assert.Equal("helper", Lua("return helper.name")[0]);
+		}
+		finally
+		{
+			LuaConst.luaDir = luaDir;
+		}
 	}
 
 	[Fact]
