@@ -3,14 +3,12 @@ using System.Collections.Generic;
 
 public static class UMPushAndroid
 {
-	public static bool enabled;
-
 	/// <summary>Each scheduled push: time, title, text and whether it repeats daily.</summary>
 	public static readonly List<string[]> scheduled = new List<string[]>();
 
+	/// <summary>Nothing to switch on: pushes are only kept in scheduled.</summary>
 	public static void enable()
 	{
-		enabled = true;
 	}
 
 	public static void LocalPush(string time, string title, string text, bool isRepeat)

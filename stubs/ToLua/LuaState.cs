@@ -31,7 +31,7 @@ namespace LuaInterface
 		}
 	}
 
-	public class LuaState : IDisposable
+	public class LuaState
 	{
 		const string Boot = @"
 local ERR = ...
@@ -335,12 +335,6 @@ return bind, class";
 			objects.Remove(id);
 			int known;
 			if (ids.TryGetValue(o, out known) && known == id) ids.Remove(o);
-		}
-
-		public void Dispose()
-		{
-			lua.Close();
-			states.Remove(lua.Handle);
 		}
 
 		/// <summary>Objects are the same by reference; boxed enums and other values by value.</summary>

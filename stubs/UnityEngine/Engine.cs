@@ -555,7 +555,7 @@ namespace UnityEngine
 	/// <summary>Every GameObject's transform is a RectTransform here.</summary>
 	public class RectTransform : Transform
 	{
-		public new Vector2 sizeDelta
+		public Vector2 sizeDelta
 		{
 			get { return size; }
 			set { size = value; }

@@ -30,10 +30,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y) : this(x, y, 0)
-		{
-		}
-
 		public static Vector3 zero
 		{
 			get { return new Vector3(0, 0, 0); }

@@ -123,10 +123,10 @@ public class NetTests : GameTest
 		net.RemoveListener(5, other);
 		arrive();
 		Assert.Contains("收到没有注册处理函数的消息5", Logged(Engine.Frame));
-		var first = new Tick();
-		net.RegisterListener(5, first);
 		net.RegisterListener(5, new Tick());
-		Assert.Same(first, ((IDictionary<int, ISocketHandler>)Field(net, "callBacks"))[5]);
+		Assert.Contains("Warning 5 Already Registed !", Logged(() => net.RegisterListener(5, new Tick())));
+		net.UnRegisterListener(5);
+		Assert.Equal("", Logged(() => net.RegisterListener(5, new Tick())));
 	}
 
 	[Fact]
@@ -138,8 +138,10 @@ public class NetTests : GameTest
 		Assert.True(net.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
 		listener.AcceptSocket().Close();
 		listener.Stop();
-		Thread.Sleep(200);
 		Assert.True(Run(() => !net.IsSocketConnected()));
+		Thread.Sleep(100);
+		// A receive still pending or running fails, and logs, once the socket is gone.
+		Assert.Equal("", Logged(() => { ((Socket)Field(net, "mSocket")).Close(); Thread.Sleep(100); }));
 	}
 
 	[Fact]

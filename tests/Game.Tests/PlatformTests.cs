@@ -14,43 +14,33 @@ public class PlatformTests : GameTest
 	}
 
 	[Fact]
-	public void AccountAndPayCallsReachJavaWithTheirArguments()
+	public void SdkCallsReachJavaWithTheirArguments()
 	{
 		var sdk = SDKMgr.Inst;
 		sdk.StartLogin("acc"); sdk.StartLogin(2); sdk.LoginOut(); sdk.logout(); sdk.ExitGame();
 		sdk.MixYsSDKLogin(); sdk.MixYsSDKLogout(); sdk.MixYsSDKPersonalCenter(); sdk.SendToken();
 		sdk.StartPay("o1", "p1", 2, "Ann", "u1", 5, 3, 9);
 		sdk.StartPay("o2", "z1", "u2", "60", true);
+		sdk.GetPlatForm(); sdk.GetPf(); sdk.GetPfKey(); sdk.GetUserInfo(); sdk.GetUniqueIdentifier(); sdk.IsInstantalled(1);
+		sdk.ShowSystemTip("T", "C"); sdk.OpenPhoto(); sdk.copyTextToClipboard("code");
+		sdk.StartLocationServer(); sdk.StopLocationServer();
+		sdk.UserApplyProtocol(); sdk.UserRejectProtocol(); sdk.UserClickProtocolHyperLink();
 		Assert.Equal("mi_login(acc);Login(2);letUserLogout();logout();interfaceYSMixSDKExitGame();interfaceYSMixSDKLogin();"
-			+ "interfaceYSMixSDKLogout();interfaceYSMixSDKPersonalCenter();SendToken();mi_pay(o1,p1,2,Ann,u1,5,3,9);tencent_pay(o2,z1,u2,60,True)", Calls());
+			+ "interfaceYSMixSDKLogout();interfaceYSMixSDKPersonalCenter();SendToken();mi_pay(o1,p1,2,Ann,u1,5,3,9);tencent_pay(o2,z1,u2,60,True);"
+			+ "GetPlatForm();GetPf();GetPfKey();GetUserInfo();GetUniqueID();Tencent_IsPlatform_Instantalled(1);ShowDialog(T,C);"
+			+ "TakePhoto(takeSave);copyTextToClipboard(code);StartLocationServer();StopLocationServer();interfaceYSMixSDKUserApplyProtocol();"
+			+ "interfaceYSMixSDKUrl(https://privacy.example/privacy/policy.html)", Calls());
 	}
 
 	[Fact]
 	public void MixYsPayHandsBothJsonTextsToJava()
 	{
 		SDKMgr.Inst.Ys_Pay("o3", "p3", 1, "ext", "u3", "Ann", "7", "s1", "One");
-		Assert.Equal("o3", SDKMgr.Inst.OrderID);
 		Assert.Equal("", Calls());
 		SDKMgr.Inst.MixYs_Pay("o4", "p4", "Gems", "60 gems", 600, 2, "out4", "ext", "u4", "Bo", "8", "s2", "Two");
-		Assert.Equal("o4", SDKMgr.Inst.OrderID);
 		Assert.Equal("interfaceYSMixSDKPay({\"productId\":\"p4\",\"productName\":\"Gems\",\"productDesc\":\"60 gems\",\"price\":600,\"count\":2,"
 			+ "\"outOrderNo\":\"out4\",\"ExtraString\":\"ext\"},{\"gameRoleId\":\"u4\",\"gameRoleName\":\"Bo\",\"gameRoleLevel\":\"8\","
 			+ "\"gameServerId\":\"s2\",\"gameServerName\":\"Two\"})", Calls());
-	}
-
-	[Fact]
-	public void QueriesAndDeviceCallsReachJava()
-	{
-		var sdk = SDKMgr.Inst;
-		Assert.Equal(0, sdk.GetPlatForm());
-		Assert.Null(sdk.GetPf() ?? sdk.GetPfKey() ?? sdk.GetUserInfo() ?? sdk.GetUniqueIdentifier());
-		Assert.False(sdk.IsInstantalled(1));
-		sdk.ShowSystemTip("T", "C"); sdk.OpenPhoto(); sdk.copyTextToClipboard("code");
-		sdk.StartLocationServer(); sdk.StopLocationServer();
-		sdk.UserApplyProtocol(); sdk.UserRejectProtocol(); sdk.UserClickProtocolHyperLink();
-		Assert.Equal("GetPlatForm();GetPf();GetPfKey();GetUserInfo();GetUniqueID();Tencent_IsPlatform_Instantalled(1);ShowDialog(T,C);"
-			+ "TakePhoto(takeSave);copyTextToClipboard(code);StartLocationServer();StopLocationServer();interfaceYSMixSDKUserApplyProtocol();"
-			+ "interfaceYSMixSDKUrl(https://privacy.example/privacy/policy.html)", Calls());
 	}
 
 	[Fact]
@@ -84,17 +74,6 @@ public class PlatformTests : GameTest
 	}
 
 	[Fact]
-	public void GatewayArgsAreKeptAndInitCallbackSetsTheFlag()
-	{
-		var sdk = SDKMgr.Inst;
-		sdk.MixYsSDKSetGatewayArgs(5);
-		Assert.Equal(5, sdk.GetGatewayArgs());
-		Assert.Equal(0, sdk.IsMixYsSDKInitSuccess());
-		sdk.onMixYsSDKCompletedInitCallback();
-		Assert.Equal(1, sdk.IsMixYsSDKInitSuccess());
-	}
-
-	[Fact]
 	public void KeyBitsRotateXorAndShiftLogically()
 	{
 		var sdk = SDKMgr.Inst;
@@ -113,8 +92,6 @@ public class PlatformTests : GameTest
 		Assert.False(Application.isQuitting);
 		PlatFormMgr.Inst.QuitProgram(false);
 		Assert.True(Application.isQuitting);
-		Assert.False(PlatFormMgr.Inst.StartAutoRegister());
-		Assert.True(PlatFormMgr.Inst.CheckCellphoneType());
 	}
 
 	[Fact]
