@@ -121,10 +121,11 @@ return bind, class";
 		/// <summary>The folder is searched by DoFile and, first, by require.</summary>
 		public void AddSearchPath(string path)
 		{
-			searchPaths.Add(Path.GetFullPath(path));
+			string dir = Path.GetFullPath(path);
+			searchPaths.Add(dir);
 			lua.GetGlobal("package");
 			lua.GetField(-1, "path");
-			lua.PushString(Path.Combine(Path.GetFullPath(path), "?.lua") + ";" + lua.ToString(-1, false));
+			lua.PushString(Path.Combine(dir, "?.lua") + ";" + lua.ToString(-1, false));
 			lua.SetField(-3, "path");
 			lua.Pop(2);
 		}
