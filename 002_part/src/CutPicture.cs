@@ -57,7 +57,7 @@ public class CutPicture : MonoBehaviour {
         rectTransform.sizeDelta = new Vector2(initWidth, initHeight);
         img.enabled = true;
 
-        callback(sp);
+        if (callback != null) callback(sp);
 	}
 
     public void AddCallback(Action<UnityEngine.Object> func) {

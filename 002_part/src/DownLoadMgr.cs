@@ -99,7 +99,7 @@ public class DownLoadMgr {
                     isStop = false;
                     break;
                 }
-                if (FileMgr.Inst.SaveFile(PathMgr.Inst.WriteablePath + netMD5Obj.key, wwwData.bytes)) {
+                if (FileMgr.Inst.GetHash(wwwData.bytes) == netMD5Obj.md5 && FileMgr.Inst.SaveFile(PathMgr.Inst.WriteablePath + netMD5Obj.key, wwwData.bytes)) {
                     netMD5Obj.path = PathMgr.Inst.WriteablePath + netMD5Obj.key;
                     updateCount++;
                     updateSize += long.Parse(netMD5Obj.size);
@@ -119,6 +119,15 @@ public class DownLoadMgr {
                         PathMgr.Inst.UpdateResMap();
                         callback();
                     }
+                } else {
+                    Debug.Log("MD5 mismatch or not saved @ " + updateUrl);
+                    gameID = "0";
+                    updateCount = 0;
+                    needUpdateCount = 0;
+                    updateSize = 0;
+                    needSize = 0;
+                    isUpdate = false;
+                    break;
                 }
             }
         }
@@ -153,6 +162,9 @@ public class DownLoadMgr {
         foreach (KeyValuePair<string, MD5Object> item in md5Map) {
             MD5Object netMD5Obj = item.Value;
             string listID = netMD5Obj.list;
+            if (string.IsNullOrEmpty(listID)) {
+                listID = "0";
+            }
             long size = long.Parse(netMD5Obj.size);
             if (listID==ID) {
                 fileSize += size;

@@ -38,6 +38,10 @@ public class FileMgr {
 		}
 	}
 
+	public string GetHash (byte[] data) {
+		return BitConverter.ToString(MD5.Create().ComputeHash(data)).Replace("-", "").ToLower();
+	}
+
 	public bool SaveFile (string path, string txt) {
 		StreamWriter sw = null;
 		try {

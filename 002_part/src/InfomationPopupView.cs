@@ -14,6 +14,8 @@ public class InfomationPopupView : BaseView
 
     private Text _title;
     private Text _notificationContent;
+    private Vector3 _confirmPos;
+    private string _confirmLabel;
 
     /// <summary>
     /// Must be set before any button click; the click handlers invoke it without a null check.
@@ -30,6 +32,8 @@ public class InfomationPopupView : BaseView
 
         _title = Find<Text>("Title");
         _notificationContent = Find<Text>("Notification");
+        _confirmPos = _confirmBtn.transform.localPosition;
+        _confirmLabel = _confirmBtn.transform.Find("ConfirmText").gameObject.GetComponent<Text>().text;
 
         _confirmBtn.onClick.AddListener(OnConfirmClick);
         _refuseBtn.onClick.AddListener(onRefuseClick);
@@ -62,6 +66,9 @@ public class InfomationPopupView : BaseView
         _confirmBtn.gameObject.SetActive(true);
         _refuseBtn.gameObject.SetActive(true);
         _title.text = TITLE_TONGZHI;
+        // Puts back the confirm button's place and label that the exit and download layouts change.
+        _confirmBtn.transform.localPosition = _confirmPos;
+        _confirmBtn.transform.Find("ConfirmText").gameObject.GetComponent<Text>().text = _confirmLabel;
         _notificationContent.gameObject.SetActive(true);
         _notificationContent.text = content;
     }
@@ -71,13 +78,12 @@ public class InfomationPopupView : BaseView
         _confirmBtn.gameObject.SetActive(true);
         _refuseBtn.gameObject.SetActive(false);
         _title.text = TITLE_TONGZHI;
-        // Only the confirm button is shown here, so it is moved to x = 0 to centre it; the change
-        // persists into later layouts.
+        // Only the confirm button is shown here, so it is moved to x = 0 to centre it; the
+        // notification layout puts it back.
         var pos = _confirmBtn.transform.localPosition;
         _confirmBtn.transform.localPosition = new Vector3(0, pos.y, pos.z);
 
-        // Needs a "ConfirmText" child with a Text component; this label is never reset by
-        // NotificationForm.
+        // Needs a "ConfirmText" child with a Text component; NotificationForm puts its label back.
         _confirmBtn.transform.Find("ConfirmText").gameObject.GetComponent<Text>().text = "知道了";
         
         _notificationContent.gameObject.SetActive(true);

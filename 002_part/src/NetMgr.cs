@@ -509,8 +509,8 @@ using UnityEngine.Events;
                 Debug.LogWarning(e.Message +"\n"+e.StackTrace);
             }
             // Waits for each send to complete before packing the next, so only one send is
-            // outstanding and order is preserved.
-            while (!result.IsCompleted)
+            // outstanding and order is preserved. A send that could not start is dropped.
+            while (result != null && !result.IsCompleted)
             {
                 yield return 0;
             }

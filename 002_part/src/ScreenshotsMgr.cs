@@ -74,6 +74,7 @@ public class ScreenshotsMgr
         // Encoded as JPEG at quality 40.
         byte[] image = screenshot.EncodeToJPG(40);
         System.IO.File.WriteAllBytes(Application.persistentDataPath + "/jietu.png", image);
+        UnityEngine.Object.Destroy(screenshot);
     }
 
 

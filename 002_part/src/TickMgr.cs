@@ -16,7 +16,8 @@ public class TickMgr : MonoBehaviour
         {
             if (_inst == null)
             {
-                _inst = new TickMgr();
+                _inst = new GameObject("TickMgr").AddComponent<TickMgr>();
+                _inst.Init();
             }
             return _inst;
         }

@@ -32,7 +32,7 @@ public class TipsText : MonoBehaviour {
         string locTipsText = FileMgr.Inst.ReadFile(PathMgr.Inst.PkgPath + TipsFile);
         if (!string.IsNullOrEmpty(locTipsText))
         {
-            tips = locTipsText.Split('\n');
+            tips = locTipsText.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
         }
     }
 }

@@ -230,7 +230,7 @@ public class UpdateController
         if (netUpperVersion > localUpperVersion)
         {
             VersionTooOldPopup(view.notificationGO);
-            yield return 0;
+            yield break;
         }
 
         if (netVer > localVersion)
@@ -271,6 +271,7 @@ public class UpdateController
             if (!string.IsNullOrEmpty(www.error))
             {
                 Debug.LogWarning("Get Server MD5File: " + www.error);
+                UpdateFailed();
                 yield break;
             }
 
@@ -314,6 +315,7 @@ public class UpdateController
             }
         }
         needUpdateCount = needUpdate.Count;
+        updateCount = 0;
         Debug.Log("需要更新的文件总数:" + needUpdateCount);
         if (needUpdateCount == 0)
         {
@@ -344,10 +346,11 @@ public class UpdateController
                     if (!string.IsNullOrEmpty(downloader.error))
                     {
                         Debug.LogError(downloader.error + " Failed @ " + updateUrl);
+                        UpdateFailed();
                         break;
                     }
 
-                    if (FileMgr.Inst.SaveFile(PathMgr.Inst.WriteablePath + netMD5Obj.key, downloader.bytes))
+                    if (FileMgr.Inst.GetHash(downloader.bytes) == netMD5Obj.md5 && FileMgr.Inst.SaveFile(PathMgr.Inst.WriteablePath + netMD5Obj.key, downloader.bytes))
                     {
                         netMD5Obj.path = PathMgr.Inst.WriteablePath + netMD5Obj.key;
                         updateCount++;
@@ -365,6 +368,12 @@ public class UpdateController
                             Debug.Log("\n更新完毕 !");
                             UpdateOK();
                         }
+                    }
+                    else
+                    {
+                        Debug.LogError("MD5 mismatch or not saved @ " + updateUrl);
+                        UpdateFailed();
+                        break;
                     }
                 }
             }
@@ -389,7 +398,8 @@ public class UpdateController
         gui.transform.SetParent(popCanvas.transform, false);
         Vector3 newPos = gui.transform.localPosition;
         gui.transform.localPosition = new Vector3(newPos.x, newPos.y, newPos.z+1200);
-        InfomationPopupView popupCtrl = gui.AddComponent<InfomationPopupView>();
+        InfomationPopupView popupCtrl = gui.GetComponent<InfomationPopupView>();
+        if (popupCtrl == null) popupCtrl = gui.AddComponent<InfomationPopupView>();
         popupCtrl.SetCallback(StartHotFix);
         popupCtrl.Show();
         popupCtrl.SetContent("然而你使用的并不是wifi，流量很要命哦");
@@ -402,7 +412,8 @@ public class UpdateController
         gui.transform.SetParent(popCanvas.transform, false);
         Vector3 newPos = gui.transform.localPosition;
         gui.transform.localPosition = new Vector3(newPos.x, newPos.y, newPos.z + 1200);
-        InfomationPopupView popupCtrl = gui.AddComponent<InfomationPopupView>();
+        InfomationPopupView popupCtrl = gui.GetComponent<InfomationPopupView>();
+        if (popupCtrl == null) popupCtrl = gui.AddComponent<InfomationPopupView>();
         popupCtrl.SetCallback(OpenURL);
         popupCtrl.Show();
 
@@ -418,7 +429,7 @@ public class UpdateController
         Vector3 newPos = gui.transform.localPosition;
         gui.transform.localPosition = new Vector3(newPos.x, newPos.y, newPos.z + 1200);
         InfomationPopupView popupCtrl;
-        if (needtry <= 1)
+        if (gui.GetComponent<InfomationPopupView>() == null)
         {
             popupCtrl = gui.AddComponent<InfomationPopupView>();
         }
@@ -440,6 +451,22 @@ public class UpdateController
         popupCtrl.SetCallback(QuitGame);
         popupCtrl.Show();
         popupCtrl.SentContentExit("陛下，奴婢实在是做不到啊");
+    }
+
+    /// <summary>
+    /// A failed step of the update asks to retry the version check, as a failed check does.
+    /// </summary>
+    private void UpdateFailed()
+    {
+        needtry++;
+        if (needtry < 3)
+        {
+            TryToConnectNetPopup(view.notificationGO);
+        }
+        else
+        {
+            LeaveGamePopup(view.notificationGO);
+        }
     }
 
     private void UpdateOK()

@@ -236,7 +236,7 @@ public class YiSDKMgr
         SFJSONObject jsonObject = new SFJSONObject();
         jsonObject.put("platform", "1");
         SFJSONObject jsonRoot = new SFJSONObject();
-        jsonRoot.put("type", "isPlatformInstalled");
+        jsonRoot.put("type", data);
         jsonRoot.put("param", jsonObject.toString());
         extend(jo.GetRawObject(), jsonRoot.toString(), "MainObject", callBack);
     }

@@ -249,14 +249,14 @@ public class YiSDKMgrWrap
 				string roleID = ToLua.CheckString(L, 3);
 				string roleName = ToLua.CheckString(L, 4);
 				string roleLevel = ToLua.CheckString(L, 5);
-				string zoneName = ToLua.CheckString(L, 6);
-				string zoneID = ToLua.CheckString(L, 7);
-				string proID = ToLua.CheckString(L, 8);
-				string proname = ToLua.CheckString(L, 9);
-				string partyID = ToLua.CheckString(L, 10);
-				string partyName = ToLua.CheckString(L, 11);
-				string vipLevel = ToLua.CheckString(L, 12);
-				yiSDKMgr2.setData2SDK(dataType2, roleID, roleName, roleLevel, zoneName, zoneID, proID, proname, partyID, partyName, vipLevel);
+				string zoneID = ToLua.CheckString(L, 6);
+				string zoneName = ToLua.CheckString(L, 7);
+				string balance = ToLua.CheckString(L, 8);
+				string vip = ToLua.CheckString(L, 9);
+				string partyName = ToLua.CheckString(L, 10);
+				string roleCTime = ToLua.CheckString(L, 11);
+				string levelMTime = ToLua.CheckString(L, 12);
+				yiSDKMgr2.setData2SDK(dataType2, roleID, roleName, roleLevel, zoneID, zoneName, balance, vip, partyName, roleCTime, levelMTime);
 				result = 0;
 			}
 			else

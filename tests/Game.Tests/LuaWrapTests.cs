@@ -121,13 +121,14 @@ need = DownLoadMgr.Inst.needUpdateCount", mono);
 	}
 
 	[Fact]
-	public void DownLoadStopOrMissingFileResetsTheCounters()
+	public void DownLoadStopOrAFailedFileResetsTheCounters()
 	{
 		var mono = HotUpdated();
 		Lua("local d = DownLoadMgr.Inst d:Init(...) d:DownLoadGame('5', function() called = true end) d.isStop = true", mono);
 		Assert.True(Run(() => !DownLoadMgr.Inst.isUpdate));
 		var r1 = Lua("local d = DownLoadMgr.Inst return d.gameID, d.needUpdateCount, d.needSize, d.isStop, called");
-		File.Delete(Path.Combine(www, "resource", "Resources", "Android", "Game", "puzzle.txt"));
+		string puzzle = Path.Combine(www, "resource", "Resources", "Android", "Game", "puzzle.txt");
+		File.Delete(puzzle);
 		Lua("DownLoadMgr.Inst:DownLoadGame('5', function() called = true end)");
 		var r2 = Lua("local d = DownLoadMgr.Inst return d.isUpdate, d.gameID, d.needUpdateCount, d.needSize");
 		Assert.True(Run(() => !DownLoadMgr.Inst.isUpdate));
@@ -136,6 +137,16 @@ need = DownLoadMgr.Inst.needUpdateCount", mono);
 		Assert.Equal(new object[] { true, "5", 1.0, 17.0 }, r2);
 		Assert.Equal(r1, r3);
 		Assert.False(File.Exists(Saved("Game/puzzle.txt")));
+		// Bytes that differ from the MD5 list, then bytes that can't be saved, fail the same way.
+		File.WriteAllText(puzzle, "puzzle game data, changed in transit\n");
+		Lua("DownLoadMgr.Inst:DownLoadGame('5', function() called = true end)");
+		Assert.True(Run(() => !DownLoadMgr.Inst.isUpdate));
+		Assert.False(File.Exists(Saved("Game/puzzle.txt")));
+		File.WriteAllText(puzzle, "puzzle game data\n");
+		Directory.CreateDirectory(Saved("Game/puzzle.txt"));
+		Lua("DownLoadMgr.Inst:DownLoadGame('5', function() called = true end)");
+		Assert.True(Run(() => !DownLoadMgr.Inst.isUpdate));
+		Assert.Equal(r1, Lua("local d = DownLoadMgr.Inst return d.gameID, d.needUpdateCount, d.needSize, d.isStop, called"));
 	}
 
 	[Fact]
@@ -232,7 +243,7 @@ return s, p, step, started", GameObject.Find("MainObject").GetComponent<Launcher
 			("setData2SDK('ys', '1', 'n', '3', 'z', 'zn', 'b', 'v', 'p', 'c', 'm')", "setData ys {\"roleId\":\"1\",\"roleName\":\"n\",\"roleLevel\":\"3\",\"zoneId\":\"z\",\"zoneName\":\"zn\",\"balance\":\"b\",\"vip\":\"v\",\"partyName\":\"p\",\"roleCTime\":\"c\",\"roleLevelMTime\":\"m\"}"),
 			("setLoginListener2SDK()", "setLoginListener MainObject ListenerFunFromSDK"),
 			("extend2SDK('share')", "extend {\"type\":\"share\"} MainObject ExtendListenerFromSDK"),
-			("extend2SDK('x', 'back')", "extend {\"type\":\"isPlatformInstalled\",\"param\":\"{\\u0022platform\\u0022:\\u00221\\u0022}\"} MainObject back"),
+			("extend2SDK('share', 'back')", "extend {\"type\":\"share\",\"param\":\"{\\u0022platform\\u0022:\\u00221\\u0022}\"} MainObject back"),
 			("isMusicEnalbed2SDK()", "isMusicEnabled") })
 		{
 			Lua("return YiSDKMgr.Inst:" + call);

@@ -145,9 +145,32 @@ public class NetTests : GameTest
 	}
 
 	[Fact]
+	public void AFailedSendLetsLaterSendsGoOut()
+	{
+		StartServers();
+		var net = Net();
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Server.ReceiveBufferSize = 4096;
+		listener.Start();
+		Assert.True(net.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+		var peer = listener.AcceptSocket();
+		// The peer reads nothing, so a send is left waiting; the next is queued behind it.
+		for (int i = 0; i < 1000 && !(bool)Field(net, "isInSend"); i++) net.Send(7, new byte[7000]);
+		Assert.True((bool)Field(net, "isInSend"));
+		net.Send(8, new byte[1]);
+		((Socket)Field(net, "mSocket")).Close();
+		Frames(5);
+		peer.Close();
+		listener.Stop();
+		Assert.True(net.Connect("127.0.0.1", 18081));
+		net.AddListener(9, Got);
+		net.Send(9, Encoding.ASCII.GetBytes("c"));
+		Assert.True(Run(() => got.Count == 1, 300));
+	}
+
+	[Fact]
 	public void TickMgrFeedsItsThreeLists()
 	{
-		new GameObject("MainObject").AddComponent<TickMgr>().Init();
 		var calls = new List<string>();
 		var tick = new Tick { calls = calls, tag = "F" };
 		var render = new Tick { calls = calls, tag = "R" };

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -94,12 +95,65 @@ public class StartTests : GameTest
 	{
 		StartServers();
 		File.WriteAllText(Path.Combine(www, "resource/Android/Version.txt"), "2,2");
+		StopServers();
 		Host.BuildLevel1();
+		Assert.True(Run(() => PopupSays("失败1次")));
+		StartServers();
+		Popup<Button>("Confirm").onClick.Invoke();
 		Assert.True(Run(() => Popup<Text>("Confirm/ConfirmText") != null && Popup<Text>("Confirm/ConfirmText").text == "去下载"));
-		Assert.True(Run(Host.Started));
+		Assert.False(Run(Host.Started, 300));
+		Assert.False(File.Exists(Saved("UI/login.txt")));
 		Popup<Button>("Confirm").onClick.Invoke();
 		Assert.Equal("http://127.0.0.1:18080/download/channel12.apk", Application.openedURL);
 		Assert.True(Application.isQuitting);
+		Assert.False(Run(() => Popup<Text>("Notification") != null, 300));
+	}
+
+	[Fact]
+	public void UpdateFailuresAskToRetryAndTheRetryFinishes()
+	{
+		StartServers();
+		string md5 = Path.Combine(www, "resource/Android/MD5File.csv"), common = Path.Combine(www, "resource/Android/Atlas/common.txt");
+		File.Move(md5, md5 + ".away");
+		File.WriteAllText(common, "common atlas, changed in transit\n");
+		Host.BuildLevel1();
+		Assert.True(Run(() => PopupSays("失败1次")));
+		File.Move(md5 + ".away", md5);
+		Popup<Button>("Confirm").onClick.Invoke();
+		Assert.True(Run(() => PopupSays("失败2次")));
+		Assert.False(File.Exists(Saved("Atlas/common.txt")));
+		File.WriteAllText(common, "common atlas v2\n");
+		Popup<Button>("Confirm").onClick.Invoke();
+		string log = Logged(() => { Assert.True(Run(Host.Started)); Frames(20); });
+		Assert.Equal("common atlas v2\n", File.ReadAllText(Saved("Atlas/common.txt")));
+		Assert.Single(Regex.Matches(log, "更新完毕"));
+	}
+
+	[Fact]
+	public void OnACarrierNetworkAFailedDownloadIsRetriedAndTheTwoButtonPopupComesBack()
+	{
+		StartServers();
+		string common = Path.Combine(www, "resource/Android/Atlas/common.txt");
+		File.Move(common, common + ".away");
+		Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+		Host.BuildLevel1();
+		var popup = GameObject.Find("StartDlg").transform.Find("NotificationDlg").gameObject;
+		var confirm = popup.transform.Find("Confirm");
+		confirm.localPosition = new Vector3(-100, 0, 0);
+		confirm.Find("ConfirmText").GetComponent<Text>().text = "确定";
+		Assert.True(Run(() => PopupSays("wifi")));
+		Popup<Button>("Confirm").onClick.Invoke();
+		Assert.True(Run(() => PopupSays("失败1次")));
+		File.Move(common + ".away", common);
+		Popup<Button>("Confirm").onClick.Invoke();
+		Assert.True(Run(() => PopupSays("wifi")));
+		Assert.True(Popup<Button>("Refuse").gameObject.activeSelf);
+		Assert.Equal(-100, confirm.localPosition.x);
+		Assert.Equal("确定", Popup<Text>("Confirm/ConfirmText").text);
+		Popup<Button>("Confirm").onClick.Invoke();
+		Assert.True(Run(Host.Started));
+		Frames(20);
+		Assert.False(popup.activeSelf);
 	}
 
 	[Theory]
