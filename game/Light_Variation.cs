@@ -11,15 +11,13 @@ public partial class Light_Variation : MonoBehaviour
         this.variationSpeed = 1;
         this.enableVariation = true;
         this.increase = true;
-        return;
     }
 
     public virtual void Update()
     {
         // decrease is always recomputed from increase, so exactly one step direction applies per
         // frame.
-        var trueValue = true;
-        if (this.increase == trueValue)
+        if (this.increase)
         {
             this.decrease = false;
         }
@@ -27,15 +25,15 @@ public partial class Light_Variation : MonoBehaviour
         {
             this.decrease = true;
         }
-        if (this.enableVariation == trueValue)
+        if (this.enableVariation)
         {
-            if (this.increase == trueValue)
+            if (this.increase)
             {
                 // Speed is intensity units per second; at speed 1 the 1 to 2 sweep takes about one
                 // second.
                 this.light.intensity = this.light.intensity + (this.variationSpeed * Time.deltaTime);
             }
-            if (this.decrease == trueValue)
+            if (this.decrease)
             {
                 this.light.intensity = this.light.intensity - (this.variationSpeed * Time.deltaTime);
             }
@@ -52,11 +50,9 @@ public partial class Light_Variation : MonoBehaviour
         {
             this.increase = true;
         }
-        return;
     }
 
     public virtual void Main()
     {
-        return;
     }
 }

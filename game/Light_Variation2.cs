@@ -11,14 +11,12 @@ public partial class Light_Variation2 : MonoBehaviour
         this.variationSpeed = 1;
         this.enableVariation = true;
         this.increase = true;
-        return;
     }
 
     public virtual void Update()
     {
-        var trueValue = true;
         // Exactly one of increase and decrease holds each frame, so one step runs.
-        if (this.increase == trueValue)
+        if (this.increase)
         {
             this.decrease = false;
         }
@@ -26,14 +24,14 @@ public partial class Light_Variation2 : MonoBehaviour
         {
             this.decrease = true;
         }
-        if (this.enableVariation == trueValue)
+        if (this.enableVariation)
         {
-            if (this.increase == trueValue)
+            if (this.increase)
             {
                 // At speed 1, going from 1 to 2 takes about one second of frame time.
                 this.light.intensity = this.light.intensity + (this.variationSpeed * Time.deltaTime);
             }
-            if (this.decrease == trueValue)
+            if (this.decrease)
             {
                 this.light.intensity = this.light.intensity - (this.variationSpeed * Time.deltaTime);
             }
@@ -50,11 +48,9 @@ public partial class Light_Variation2 : MonoBehaviour
         {
             this.increase = true;
         }
-        return;
     }
 
     public virtual void Main()
     {
-        return;
     }
 }
