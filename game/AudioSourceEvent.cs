@@ -6,12 +6,12 @@ public class AudioSourceEvent : MonoBehaviour
     private Action<UnityEngine.Object> startEvent;
     private Action<UnityEngine.Object> endEvent;
 
-    private AudioSource ps;
+    private AudioSource audioSource;
     private bool isStart;
     private bool isEnd;
     void Awake()
     {
-        ps = this.GetComponent<AudioSource>();
+        audioSource = this.GetComponent<AudioSource>();
     }
 
     // Use this for initialization
@@ -32,7 +32,7 @@ public class AudioSourceEvent : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (!isStart && ps.isPlaying)
+        if (!isStart && audioSource.isPlaying)
         {
             if (startEvent != null)
             {
@@ -44,7 +44,7 @@ public class AudioSourceEvent : MonoBehaviour
         
         // End fires only after start was seen, so a source that never plays raises nothing; each
         // event fires at most once per enable.
-        if(!isEnd && !ps.isPlaying && isStart)
+        if(!isEnd && !audioSource.isPlaying && isStart)
         {
             if(endEvent != null)
             {

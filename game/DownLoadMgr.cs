@@ -35,13 +35,13 @@ public class DownLoadMgr {
 	}
 
     public void DownLoadGame(string ID,Action callback) {
-        string xml = FileMgr.Inst.ReadFile(PathMgr.Inst.WriteableLoadPath + MD5File);
-        if (string.IsNullOrEmpty(xml)) {
-            xml = FileMgr.Inst.ReadFile(PathMgr.Inst.PkgPath + MD5File);
+        string md5Text = FileMgr.Inst.ReadFile(PathMgr.Inst.WriteableLoadPath + MD5File);
+        if (string.IsNullOrEmpty(md5Text)) {
+            md5Text = FileMgr.Inst.ReadFile(PathMgr.Inst.PkgPath + MD5File);
         }
-        if (!string.IsNullOrEmpty(xml)&&!isUpdate) {
+        if (!string.IsNullOrEmpty(md5Text)&&!isUpdate) {
             gameID = ID;
-            md5Map = new MD5Map(xml);
+            md5Map = new MD5Map(md5Text);
             isUpdate = true;
             isStop=false;
             ticker.StartCoroutine(DoUpdate(callback));
@@ -153,11 +153,11 @@ public class DownLoadMgr {
     }
 
     public long GameSize(string ID) {
-        string xml = FileMgr.Inst.ReadFile(PathMgr.Inst.WriteableLoadPath + MD5File);
-        if (string.IsNullOrEmpty(xml)) {
-            xml = FileMgr.Inst.ReadFile(PathMgr.Inst.PkgPath + MD5File);
+        string md5Text = FileMgr.Inst.ReadFile(PathMgr.Inst.WriteableLoadPath + MD5File);
+        if (string.IsNullOrEmpty(md5Text)) {
+            md5Text = FileMgr.Inst.ReadFile(PathMgr.Inst.PkgPath + MD5File);
         }
-        MD5Map md5Map = new MD5Map(xml);
+        MD5Map md5Map = new MD5Map(md5Text);
         long fileSize = 0;
         foreach (KeyValuePair<string, MD5Object> item in md5Map) {
             MD5Object netMD5Obj = item.Value;

@@ -20,8 +20,8 @@ public class Main : MonoBehaviour
 	private int _errorCnt;
 	private GameObject[] piecesObjArray;
 	private GameObject[] errorObjArray;
-	private Texture2D[] combindTexture;
-	private Transform parentName;
+	private Texture2D[] combinedTexture;
+	private Transform originalParent;
 	private int _offsetWidth;
 	private int _offsetHeight;
 	private int _space;
@@ -38,7 +38,7 @@ public class Main : MonoBehaviour
 			Destroy(obj);
 		}
 
-		foreach (Texture2D obj in combindTexture)
+		foreach (Texture2D obj in combinedTexture)
 		{
 			Destroy(obj);
 		}
@@ -76,7 +76,7 @@ public class Main : MonoBehaviour
 		_east = e;
 		_south = s;
 		_eastError = eError;
-		parentName = transform.parent;
+		originalParent = transform.parent;
 		_space = space;
 		_errorCnt = errorCnt;
 
@@ -85,7 +85,7 @@ public class Main : MonoBehaviour
 
 	private IEnumerator sliceThread()
 	{
-		// Moved up one level while building and put back under parentName at the end.
+		// Moved up one level while building and put back under originalParent at the end.
 		transform.SetParent(transform.parent.parent);
 
 		PuzzleMatrix matrix = new PuzzleMatrix(_col, _row, _east, _south);
@@ -137,13 +137,13 @@ public class Main : MonoBehaviour
 
 		// The first half holds true pieces at x * _col + y. The second half holds decoys at (x +
 		// _row) * _col + y. Decoy slots without a decoy stay blank.
-		combindTexture = new Texture2D[_row * _col * 2];
+		combinedTexture = new Texture2D[_row * _col * 2];
 		for (var x = 0; x < _row; x++)
 		{
 			for (var y = 0; y < _col; y++)
 			{
-				combindTexture[x * _col + y] = new Texture2D(srcW, srcH);
-				combindTexture[(x + _row) * _col + y] = new Texture2D(srcW, srcH);
+				combinedTexture[x * _col + y] = new Texture2D(srcW, srcH);
+				combinedTexture[(x + _row) * _col + y] = new Texture2D(srcW, srcH);
 				// Set again in every cell because the decoy branch swaps in errorMatrix.
 				puzzleGenerater.SetMatrix(matrix);
 				Texture2D puzzleTexture = puzzleGenerater.generater(y, x, _space, _space, _offsetWidth, _offsetHeight,
@@ -153,8 +153,8 @@ public class Main : MonoBehaviour
 
 				var width = puzzleTexture.width;
 				var height = puzzleTexture.height;
-				combindTexture[x * _col + y].SetPixels(0, 0, width, height, puzzleTexture.GetPixels());
-				combindTexture[x * _col + y].Apply();
+				combinedTexture[x * _col + y].SetPixels(0, 0, width, height, puzzleTexture.GetPixels());
+				combinedTexture[x * _col + y].Apply();
 				Destroy(puzzleTexture);
 
 				if (errorArr[x, y] == 1)
@@ -163,9 +163,9 @@ public class Main : MonoBehaviour
 					Texture2D puzzleErrorTexture = puzzleGenerater.generater(y, x, _space, _space, _offsetWidth,
 						_offsetHeight, Color.blue);
 					yield return 0;
-					combindTexture[(x + _row) * _col + y].SetPixels(0, 0, width, height,
+					combinedTexture[(x + _row) * _col + y].SetPixels(0, 0, width, height,
 						puzzleErrorTexture.GetPixels());
-					combindTexture[(x + _row) * _col + y].Apply();
+					combinedTexture[(x + _row) * _col + y].Apply();
 					yield return 0;
 					Destroy(puzzleErrorTexture);
 				}
@@ -201,7 +201,7 @@ public class Main : MonoBehaviour
 				puzzleObj.transform.name = objName;
 				piecesObjArray[x * _col + y].transform.SetParent(transform);
 				puzzleObj.transform.SetParent(piecesObjArray[x * _col + y].transform);
-				puzzleRawImage.texture = combindTexture[x * _col + y];
+				puzzleRawImage.texture = combinedTexture[x * _col + y];
 				puzzleRawImage.SetNativeSize();
 				piecesObjArray[x * _col + y].transform.localScale = new Vector3(1, 1, 1);
 
@@ -225,7 +225,7 @@ public class Main : MonoBehaviour
 					errorObj.transform.name = errorName;
 					errorObjArray[x * _col + y].transform.SetParent(transform);
 					errorObj.transform.SetParent(errorObjArray[x * _col + y].transform);
-					errorObjRawImage.texture = combindTexture[(x + _row) * _col + y];
+					errorObjRawImage.texture = combinedTexture[(x + _row) * _col + y];
 					errorObjRawImage.SetNativeSize();
 					errorObjArray[x * _col + y].transform.localScale = new Vector3(1, 1, 1);
 				}
@@ -238,7 +238,7 @@ public class Main : MonoBehaviour
 
 		// Restores the original parent and hides this builder before the mask children are
 		// destroyed.
-		transform.SetParent(parentName);
+		transform.SetParent(originalParent);
 		gameObject.SetActive(false);
 		Destroy(gameObject.transform.Find("src").gameObject);
 		Destroy(gameObject.transform.Find("center").gameObject);

@@ -21,17 +21,17 @@ public class MaskGenerater
             for (int y = 0; y < srcH; y++)
             {
                 int index = x + y * srcW;
-                Color base1 = baseColor[index];
+                Color basePixel = baseColor[index];
                 Color east = eastColor[index];
                 Color south = southColor[index];
                 Color west = westColor[index];
                 Color north = northColor[index];
                 // Pixels that are red-free in every mask are skipped and stay at default clear.
-                if (base1.r != 0 || east.r != 0 || south.r != 0 || west.r != 0 || north.r != 0)
+                if (basePixel.r != 0 || east.r != 0 || south.r != 0 || west.r != 0 || north.r != 0)
                 {
-                    if ((base1 == east) || (base1 == south) || (base1 == west) || (base1 == north))
+                    if ((basePixel == east) || (basePixel == south) || (basePixel == west) || (basePixel == north))
                     {
-                        if (base1 == Color.black)
+                        if (basePixel == Color.black)
                         {
                             result[x + y * srcW] = BLUE;
                             continue;
@@ -42,29 +42,29 @@ public class MaskGenerater
                     // edge regions takes the first that matches.
                     if (east.r == 0)
                     {
-                        result[x + y * srcW] = getResultColor(east, base1, puzzleVO.E);
+                        result[x + y * srcW] = getResultColor(east, basePixel, puzzleVO.E);
                         continue;
                     }
 
                     if (south.r == 0)
                     {
-                        result[x + y * srcW] = getResultColor(south, base1, puzzleVO.S);
+                        result[x + y * srcW] = getResultColor(south, basePixel, puzzleVO.S);
                         continue;
                     }
 
                     if (west.r == 0)
                     {
-                        result[x + y * srcW] = getResultColor(west, base1, puzzleVO.W);
+                        result[x + y * srcW] = getResultColor(west, basePixel, puzzleVO.W);
                         continue;
                     }
 
                     if (north.r == 0)
                     {
-                        result[x + y * srcW] = getResultColor(north, base1, puzzleVO.N);
+                        result[x + y * srcW] = getResultColor(north, basePixel, puzzleVO.N);
                         continue;
                     }
 
-                    result[x + y * srcW] = base1;
+                    result[x + y * srcW] = basePixel;
                 }
             }
         }

@@ -63,14 +63,14 @@ public class PuzzleGenerater
             for (int y = startY; y < endY; y++)
             {
                 int index = x + y * srcW;
-                Color base1 = bPixels[index];
+                Color basePixel = bPixels[index];
                 Color e = ePixels[index];
                 Color s = sPixels[index];
                 Color w = wPixels[index];
                 Color n = nPixels[index];
-                if ((base1 == e) || (base1 == s) || (base1 == w) || (base1 == n))
+                if ((basePixel == e) || (basePixel == s) || (basePixel == w) || (basePixel == n))
                 {
-                    if (base1 == Color.black)
+                    if (basePixel == Color.black)
                     {
                         result[x + y * srcW] = Color.black;
                         continue;
@@ -80,23 +80,23 @@ public class PuzzleGenerater
                 Color resultColor;
                 if (e.r == 0)
                 {
-                    resultColor = getResultColor(e, base1, puVO.E);
+                    resultColor = getResultColor(e, basePixel, puVO.E);
                 }
                 else if (s.r == 0)
                 {
-                    resultColor = getResultColor(s, base1, puVO.S);
+                    resultColor = getResultColor(s, basePixel, puVO.S);
                 }
                 else if (w.r == 0)
                 {
-                    resultColor = getResultColor(w, base1, puVO.W);
+                    resultColor = getResultColor(w, basePixel, puVO.W);
                 }
                 else if (n.r == 0)
                 {
-                    resultColor = getResultColor(n, base1, puVO.N);
+                    resultColor = getResultColor(n, basePixel, puVO.N);
                 }
                 else
                 {
-                    resultColor = base1;
+                    resultColor = basePixel;
                 }
 
 

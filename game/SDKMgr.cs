@@ -149,7 +149,7 @@ public class SDKMgr
     {
         OrderID = orderID;
 
-        Dictionary<string, object> JosnSZ = new Dictionary<string, object>();
+        Dictionary<string, object> payParamJson = new Dictionary<string, object>();
         Dictionary<string, object> roleInfoJson = new Dictionary<string, object>();
         roleInfoJson.Add("gameRoleId", userID);
         roleInfoJson.Add("gameRoleName", userName);
@@ -158,11 +158,11 @@ public class SDKMgr
         roleInfoJson.Add("gameServerName", serverName);
         Dictionary2Json(roleInfoJson);
 
-        JosnSZ.Add("productId", productCode);
-        JosnSZ.Add("outOrderNo", orderID);
-        JosnSZ.Add("count", count);
-        JosnSZ.Add("ExtraString", extReserved);
-        Dictionary2Json(JosnSZ);
+        payParamJson.Add("productId", productCode);
+        payParamJson.Add("outOrderNo", orderID);
+        payParamJson.Add("count", count);
+        payParamJson.Add("ExtraString", extReserved);
+        Dictionary2Json(payParamJson);
     }
 
 
@@ -217,31 +217,31 @@ public class SDKMgr
     public void MixYsSDKTouristLogin(string account, string password, string challenge, string seccode, string validate)
     {
 
-        Dictionary<string, object> JosnValue = new Dictionary<string, object>();
+        Dictionary<string, object> jsonValue = new Dictionary<string, object>();
 
-        JosnValue.Add("account", account);
-        JosnValue.Add("password", password);
-        JosnValue.Add("challenge", challenge);
-        JosnValue.Add("seccode", seccode);
-        JosnValue.Add("validate", validate);
-        Dictionary2Json(JosnValue);
+        jsonValue.Add("account", account);
+        jsonValue.Add("password", password);
+        jsonValue.Add("challenge", challenge);
+        jsonValue.Add("seccode", seccode);
+        jsonValue.Add("validate", validate);
+        Dictionary2Json(jsonValue);
 
         Debug.Log("MixYsSDKTouristLogin");
     }
 
     public void MixYsSDKUpdateRoleData(string gameRoleID, string gameRoleName, int gameRoleLevel, int gameServerID, string gameServerName, int gameServerCode, int gameVipLevel)
     {
-        Dictionary<string, object> JosnValue = new Dictionary<string, object>();
+        Dictionary<string, object> jsonValue = new Dictionary<string, object>();
 
-        JosnValue.Add("gameRoleID", gameRoleID);
-        JosnValue.Add("gameRoleName", gameRoleName);
-        JosnValue.Add("gameRoleLevel", gameRoleLevel);
-        JosnValue.Add("gameServerID", gameServerID);
-        JosnValue.Add("gameServerName", gameServerName);
-        JosnValue.Add("gameServerCode", gameServerCode);
-        JosnValue.Add("gameVipLevel", gameVipLevel);
+        jsonValue.Add("gameRoleID", gameRoleID);
+        jsonValue.Add("gameRoleName", gameRoleName);
+        jsonValue.Add("gameRoleLevel", gameRoleLevel);
+        jsonValue.Add("gameServerID", gameServerID);
+        jsonValue.Add("gameServerName", gameServerName);
+        jsonValue.Add("gameServerCode", gameServerCode);
+        jsonValue.Add("gameVipLevel", gameVipLevel);
 
-        Dictionary2Json(JosnValue);
+        Dictionary2Json(jsonValue);
 
         Debug.Log("MixYsSDKUpdateRoleData");
     }

@@ -7,7 +7,7 @@ public class ScrollViewOptim : MonoBehaviour {
     private ScrollRect scrollRect;
     private int lastChangeCount = 0;
     private int childCount;
-    private int delataCount;
+    private int deltaCount;
 
     private Transform grid;
 
@@ -29,9 +29,9 @@ public class ScrollViewOptim : MonoBehaviour {
         }
 
         childCount = grid.childCount;
-        delataCount = childCount - showCount;
+        deltaCount = childCount - showCount;
 
-        int changeCount = Mathf.RoundToInt(delataCount * (1f - v));
+        int changeCount = Mathf.RoundToInt(deltaCount * (1f - v));
 
         if (lastChangeCount == changeCount)
             return;

@@ -7,8 +7,8 @@ public class Splash : MonoBehaviour {
     private float initTime;
     private float totalTime;
 
-    private bool flag;
-    private bool flag1;
+    private bool panelHidden;
+    private bool levelLoaded;
 
     void Start () {
         initTime = 0.0f;
@@ -18,13 +18,13 @@ public class Splash : MonoBehaviour {
 	void Update () {
         initTime += Time.deltaTime;
 
-        if (initTime >= splashTime && flag == false) {
-            flag = true;
+        if (initTime >= splashTime && panelHidden == false) {
+            panelHidden = true;
             GameObject.Find("Canvas/Panel").SetActive(false);
         }
 
-        if (initTime >= totalTime && flag1 == false) {
-            flag1 = true;
+        if (initTime >= totalTime && levelLoaded == false) {
+            levelLoaded = true;
             Application.LoadLevel(1);
             LuaHelper.Close = false;
         }

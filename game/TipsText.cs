@@ -19,9 +19,9 @@ public class TipsText : MonoBehaviour {
 
         LoadText();
 
-        int num = Random.Range(0,tips.Length);
+        int index = Random.Range(0,tips.Length);
 
-        text.text = tips[num];
+        text.text = tips[index];
     }
 	
   	void Update () {

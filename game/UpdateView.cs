@@ -84,7 +84,7 @@ public class UpdateView : BaseView
 
     private static long UNIX_TIMESTAMP(DateTime dateTime)
     {
-        DateTime now = System.DateTime.Parse("2016-06-30 00:00:00");
-        return (dateTime.Ticks - now.Ticks) / TimeSpan.TicksPerSecond;
+        DateTime epoch = System.DateTime.Parse("2016-06-30 00:00:00");
+        return (dateTime.Ticks - epoch.Ticks) / TimeSpan.TicksPerSecond;
     }
 }
