@@ -30,7 +30,7 @@ using UnityEngine.Events;
     IDictionary<int, ISocketHandler> callBacks = new Dictionary<int, ISocketHandler>();
     IDictionary<int, Action<int, LuaByteBuffer>> luaCallBacks = new Dictionary<int, Action<int, LuaByteBuffer>>();
     Queue<PackageIn> mHandleQueue = new Queue<PackageIn>();
-    Queue<PackageOut> sendQuene = new Queue<PackageOut>();
+    Queue<PackageOut> sendQueue = new Queue<PackageOut>();
     ManualResetEvent connectDone = new ManualResetEvent(false);
     Queue<PackageOut> sendRequestQueue = new Queue<PackageOut>();
     bool isInSend = false;
@@ -184,7 +184,7 @@ using UnityEngine.Events;
     {
         mSocket = null;
         mHandleQueue.Clear();
-        sendQuene.Clear();
+        sendQueue.Clear();
         errorCode = 0;
         isInConnect = false;
         isConnect = false;
@@ -258,7 +258,7 @@ using UnityEngine.Events;
           state.WorkSocket = mSocket;
           state.Manager = this;
           // Reads at most 256 bytes per call; handleReceive reassembles frames across reads.
-          mSocket.BeginReceive(state.Buffer, 0, 256, SocketFlags.None,
+          mSocket.BeginReceive(state.Buffer, 0, StateObject.BufferSize, SocketFlags.None,
             new AsyncCallback(ReceiveCallback), state);
         }
         catch (System.Exception e)
@@ -284,7 +284,7 @@ using UnityEngine.Events;
             // Runs on the socket callback thread; parsed packets are handed to the main thread
             // through mHandleQueue.
             state.Manager.handleReceive(state);
-            client.BeginReceive(state.Buffer, 0, 256, SocketFlags.None,
+            client.BeginReceive(state.Buffer, 0, StateObject.BufferSize, SocketFlags.None,
                 new AsyncCallback(ReceiveCallback), state);
         }
       }
@@ -359,10 +359,10 @@ using UnityEngine.Events;
             if (totalLen > 0)
             {
                 int dLen = Convert.ToInt32(totalLen);
-                byte[] leveData = new byte[dLen];
-                ms.Read(leveData, 0, dLen);
+                byte[] leftData = new byte[dLen];
+                ms.Read(leftData, 0, dLen);
                 state.MS = new MemoryStream();
-                state.MS.Write(leveData, 0, dLen);
+                state.MS.Write(leftData, 0, dLen);
                 tempIndex = dLen;
             }
             else
@@ -411,7 +411,7 @@ using UnityEngine.Events;
 
         }
         //有消息需要发送
-        if (!isInSend && sendQuene.Count > 0)
+        if (!isInSend && sendQueue.Count > 0)
         {
             isInSend = true;
             sendCoroutine = TickMgr.Inst.StartCoroutine(CoroutineSendRequest());
@@ -478,8 +478,8 @@ using UnityEngine.Events;
     /// </summary>
     protected IEnumerator CoroutineSendRequest()
     {
-        Queue<PackageOut> queueTemp = sendQuene;
-        sendQuene = sendRequestQueue;
+        Queue<PackageOut> queueTemp = sendQueue;
+        sendQueue = sendRequestQueue;
         sendRequestQueue = queueTemp;
         sendRequestCounter = sendRequestCounter + sendRequestQueue.Count;
         while (true)
@@ -515,12 +515,11 @@ using UnityEngine.Events;
                 yield return 0;
             }
             sendRequestCounter--;
-            result = null;
         }
     }
     void SendPackage(PackageOut pkg)
     {
-        sendQuene.Enqueue(pkg);
+        sendQueue.Enqueue(pkg);
         if (!isInSend)
         {
             isInSend = true;

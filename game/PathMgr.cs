@@ -63,8 +63,7 @@ public class PathMgr
 
 		// Uses '|'-separated fields 1, 3 and 5; a file with fewer than six fields throws here.
 		string cfgFile = FileMgr.Inst.ReadFile(Application.streamingAssetsPath+"/Config/ServerCfg.txt");
-		string[] cfgInfo = new string[6];
-		cfgInfo = cfgFile.Split('|');
+		string[] cfgInfo = cfgFile.Split('|');
 		ResSeverAddress = cfgInfo[1];//资源服务器地址
 		AppSeverAddress = cfgInfo[3];//应用服务器地址
 		AppSeverPort = cfgInfo[5];//端口

@@ -52,10 +52,10 @@ public class UpdateController
     private void OpenViewResult()
     {
         //弹出界面，并自动连接更新,不点击跳過
-        string mSrt = PlayerPrefs.GetString("OpenGameList");
-        if (mSrt.Length > 0)
+        string openGameList = PlayerPrefs.GetString("OpenGameList");
+        if (openGameList.Length > 0)
         {
-            defaultList = "" + mSrt;
+            defaultList = openGameList;
         }
         else
         {
@@ -89,7 +89,7 @@ public class UpdateController
         {
             if (needUpdateCount > 0)
             {
-                return (float)updateCount / (float)needUpdateCount;
+                return (float)updateCount / needUpdateCount;
             }
             return 0;
         }
@@ -108,7 +108,7 @@ public class UpdateController
     public void GameStart()
     {
         view.Destroy();
-        (GameObject.Find("BgCamera").gameObject.GetComponent(typeof(Camera)) as Camera).backgroundColor = new Color(1f / 255f * 255f, 1f / 255f * 235, 1f / 255f * 178f);
+        GameObject.Find("BgCamera").GetComponent<Camera>().backgroundColor = new Color(1f / 255f * 255f, 1f / 255f * 235, 1f / 255f * 178f);
         LuaManager.inst.CallFunction("OnProgress");
     }
     public void SetTransform()
@@ -119,11 +119,11 @@ public class UpdateController
     {
         string localVerStr = FileMgr.Inst.ReadFile(PathMgr.Inst.PkgPath + VersionFile);
         string localWriteVerStr = FileMgr.Inst.ReadFile(PathMgr.Inst.WriteableLoadPath + VersionFile);
-        string[] localVerStrSp = new string[2];
-        string[] localWrtieVerStrSp = new string[2];
+        string[] localVerStrSp;
+        string[] localWriteVerStrSp;
 
-        int LVV=0;//LocalVersion int
-        int LWVV=0;
+        int pkgUpperVer=0;
+        int wriUpperVer=0;
         if (!string.IsNullOrEmpty(localVerStr))
         {
             localVerStrSp = localVerStr.Split(',');
@@ -131,16 +131,16 @@ public class UpdateController
 			pkgVer = int.Parse(localVerStrSp[0]);
             if (localVerStrSp.Length > 1)
             {
-                LVV = int.Parse(localVerStrSp[1]);
+                pkgUpperVer = int.Parse(localVerStrSp[1]);
             }
         }
         if (!string.IsNullOrEmpty(localWriteVerStr))
         {
-            localWrtieVerStrSp = localWriteVerStr.Split(',');
-			wriVer = int.Parse(localWrtieVerStrSp[0]);
-            if (localWrtieVerStrSp.Length > 1)
+            localWriteVerStrSp = localWriteVerStr.Split(',');
+			wriVer = int.Parse(localWriteVerStrSp[0]);
+            if (localWriteVerStrSp.Length > 1)
             {
-                LWVV = int.Parse(localWrtieVerStrSp[1]);
+                wriUpperVer = int.Parse(localWriteVerStrSp[1]);
             }
         }
         if (string.IsNullOrEmpty(localVerStr))
@@ -149,7 +149,7 @@ public class UpdateController
             localVersion = 0;
             return;
         }
-        if (string.IsNullOrEmpty(localWriteVerStr) || pkgVer > wriVer || LVV > LWVV) //局部包有可能手动升级的情况，先判断局部Version跟包里版本Version
+        if (string.IsNullOrEmpty(localWriteVerStr) || pkgVer > wriVer || pkgUpperVer > wriUpperVer) //局部包有可能手动升级的情况，先判断局部Version跟包里版本Version
         {
             DeleteFile(PathMgr.Inst.WriteablePath + "Atlas");
             DeleteFile(PathMgr.Inst.WriteablePath + "UI");
@@ -167,12 +167,12 @@ public class UpdateController
                 throw new Exception("Copy Version File failure!");
             }
             localVersion = pkgVer;
-            localUpperVersion = LVV;//以資源包裡面的Version為准
+            localUpperVersion = pkgUpperVer;//以資源包裡面的Version為准
         }
         else
         {
             localVersion = wriVer;
-            localUpperVersion = LWVV;
+            localUpperVersion = wriUpperVer;
         }
     }
 
@@ -215,12 +215,12 @@ public class UpdateController
                 }
                 
             }
-            string[] mNetVerESp = www.text.Split(',');
+            string[] netVerStrSp = www.text.Split(',');
             netVersionStr = www.text;
-            netVer = int.Parse(mNetVerESp[0]);
-            if (mNetVerESp.Length > 1)
+            netVer = int.Parse(netVerStrSp[0]);
+            if (netVerStrSp.Length > 1)
             {
-                netUpperVersion = int.Parse(mNetVerESp[1]);
+                netUpperVersion = int.Parse(netVerStrSp[1]);
             }
             else {
                 netUpperVersion = 0;
@@ -284,11 +284,11 @@ public class UpdateController
             foreach (KeyValuePair<string, MD5Object> kvp in netMD5Map)
             {
                 MD5Object netMD5Obj = kvp.Value;
-                string kStr = netMD5Obj.list;
+                string listID = netMD5Obj.list;
 
-                if (string.IsNullOrEmpty(kStr)) kStr = "0";
+                if (string.IsNullOrEmpty(listID)) listID = "0";
 
-                if (defaultList.Contains("|" + kStr + "|"))
+                if (defaultList.Contains("|" + listID + "|"))
                 {
                     MD5Object localMD5Obj;
                     if (localMD5Map.TryGetValue(kvp.Key, out localMD5Obj))
@@ -436,7 +436,7 @@ public class UpdateController
         else {
             popupCtrl = gui.GetComponent<InfomationPopupView>();
         }
-        popupCtrl.SetCallback(CheckversionE);
+        popupCtrl.SetCallback(RetryCheckVersion);
         popupCtrl.Show();
         popupCtrl.SentContentExit("陛下，连接网络失败" + needtry + "次了，奴婢做不到啊");
     }
@@ -479,7 +479,7 @@ public class UpdateController
         Application.Quit();
     }
 
-    private void CheckversionE(bool option)
+    private void RetryCheckVersion(bool option)
     {
         ticker.StartCoroutine(CheckVersion());
     }
@@ -506,8 +506,7 @@ public class UpdateController
         }
         else {
             string nLink = _downloadLink[SDKMgr.Inst.GetPlatformData() - 1];
-            string[] link = new string[20];
-            link = nLink.Split(';');
+            string[] link = nLink.Split(';');
 
             Debug.Log("downLink[0]" + link[0]);
             Application.OpenURL(link[0]);
