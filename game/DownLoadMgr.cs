@@ -80,22 +80,12 @@ public class DownLoadMgr {
                 yield return wwwData;
                 if (!string.IsNullOrEmpty(wwwData.error)) {
                     Debug.Log(wwwData.error + " Failed @ " + updateUrl);
-                    gameID = "0";
-                    updateCount = 0;
-                    needUpdateCount = 0;
-                    updateSize = 0;
-                    needSize = 0;
-                    isUpdate = false;
+                    ResetUpdate();
                     break;
                 }
                 if (isStop) {
                     Debug.Log("游戏ID:" + gameID + ",停止下载!");
-                    gameID = "0";
-                    updateCount = 0;
-                    needUpdateCount = 0;
-                    updateSize = 0;
-                    needSize = 0;
-                    isUpdate = false;
+                    ResetUpdate();
                     isStop = false;
                     break;
                 }
@@ -110,27 +100,26 @@ public class DownLoadMgr {
                         string gameListStringKey = "OpenGameList";
                         string gameListString = PlayerPrefs.GetString(gameListStringKey) + gameID + "|";
                         PlayerPrefs.SetString(gameListStringKey, gameListString);
-                        gameID = "0";
-                        updateCount = 0;
-                        needUpdateCount = 0;
-                        updateSize = 0;
-                        needSize = 0;
-                        isUpdate = false;
+                        ResetUpdate();
                         PathMgr.Inst.UpdateResMap();
                         callback();
                     }
                 } else {
                     Debug.Log("MD5 mismatch or not saved @ " + updateUrl);
-                    gameID = "0";
-                    updateCount = 0;
-                    needUpdateCount = 0;
-                    updateSize = 0;
-                    needSize = 0;
-                    isUpdate = false;
+                    ResetUpdate();
                     break;
                 }
             }
         }
+    }
+
+    private void ResetUpdate() {
+        gameID = "0";
+        updateCount = 0;
+        needUpdateCount = 0;
+        updateSize = 0;
+        needSize = 0;
+        isUpdate = false;
     }
 
     public bool CanPlayGame(string ID) {

@@ -25,13 +25,7 @@ public class FileMgr {
 			fs.Read(data, 0, len);
 			fs.Close();
 
-			MD5 md5 = new MD5CryptoServiceProvider();
-			byte[] result = md5.ComputeHash(data);
-			string fileMD5 = "";
-			foreach (byte b in result) {
-				fileMD5 += Convert.ToString(b, 16).PadLeft(2, '0');
-			}
-			return fileMD5;
+			return GetHash(data);
 		} catch (FileNotFoundException e) {
 			Debug.LogError(e.StackTrace);
 			return null;

@@ -201,19 +201,9 @@ public class UpdateController
             yield return www;
             if (!string.IsNullOrEmpty(www.error))
             {
-                needtry++;
-                Debug.LogWarning("Try "+needtry+" Time ! Get Server Version :" + www.error);
-
-                if (needtry < 3)
-                {
-                    TryToConnectNetPopup(view.notificationGO);
-                    yield break;
-                }
-                else {
-                    LeaveGamePopup(view.notificationGO);
-                    yield break;
-                }
-                
+                Debug.LogWarning("Try "+(needtry + 1)+" Time ! Get Server Version :" + www.error);
+                UpdateFailed();
+                yield break;
             }
             string[] netVerStrSp = www.text.Split(',');
             netVersionStr = www.text;
@@ -398,8 +388,7 @@ public class UpdateController
         gui.transform.SetParent(popCanvas.transform, false);
         Vector3 newPos = gui.transform.localPosition;
         gui.transform.localPosition = new Vector3(newPos.x, newPos.y, newPos.z+1200);
-        InfomationPopupView popupCtrl = gui.GetComponent<InfomationPopupView>();
-        if (popupCtrl == null) popupCtrl = gui.AddComponent<InfomationPopupView>();
+        InfomationPopupView popupCtrl = PopupView(gui);
         popupCtrl.SetCallback(StartHotFix);
         popupCtrl.Show();
         popupCtrl.SetContent("然而你使用的并不是wifi，流量很要命哦");
@@ -412,8 +401,7 @@ public class UpdateController
         gui.transform.SetParent(popCanvas.transform, false);
         Vector3 newPos = gui.transform.localPosition;
         gui.transform.localPosition = new Vector3(newPos.x, newPos.y, newPos.z + 1200);
-        InfomationPopupView popupCtrl = gui.GetComponent<InfomationPopupView>();
-        if (popupCtrl == null) popupCtrl = gui.AddComponent<InfomationPopupView>();
+        InfomationPopupView popupCtrl = PopupView(gui);
         popupCtrl.SetCallback(OpenURL);
         popupCtrl.Show();
 
@@ -428,14 +416,7 @@ public class UpdateController
         gui.transform.SetParent(popCanvas.transform, false);
         Vector3 newPos = gui.transform.localPosition;
         gui.transform.localPosition = new Vector3(newPos.x, newPos.y, newPos.z + 1200);
-        InfomationPopupView popupCtrl;
-        if (gui.GetComponent<InfomationPopupView>() == null)
-        {
-            popupCtrl = gui.AddComponent<InfomationPopupView>();
-        }
-        else {
-            popupCtrl = gui.GetComponent<InfomationPopupView>();
-        }
+        InfomationPopupView popupCtrl = PopupView(gui);
         popupCtrl.SetCallback(RetryCheckVersion);
         popupCtrl.Show();
         popupCtrl.SentContentExit("陛下，连接网络失败" + needtry + "次了，奴婢做不到啊");
@@ -454,7 +435,18 @@ public class UpdateController
     }
 
     /// <summary>
-    /// A failed step of the update asks to retry the version check, as a failed check does.
+    /// The popup's view, added on the first popup and kept for the later ones.
+    /// </summary>
+    private InfomationPopupView PopupView(GameObject gui)
+    {
+        InfomationPopupView popupCtrl = gui.GetComponent<InfomationPopupView>();
+        if (popupCtrl == null) popupCtrl = gui.AddComponent<InfomationPopupView>();
+        return popupCtrl;
+    }
+
+    /// <summary>
+    /// A failed version check or update step asks to retry the version check; the third failure
+    /// leaves the game.
     /// </summary>
     private void UpdateFailed()
     {
