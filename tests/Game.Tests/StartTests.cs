@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
@@ -103,6 +104,10 @@ public class StartTests : GameTest
 		Assert.True(Run(() => Popup<Text>("Confirm/ConfirmText") != null && Popup<Text>("Confirm/ConfirmText").text == "去下载"));
 		Assert.False(Run(Host.Started, 300));
 		Assert.False(File.Exists(Saved("UI/login.txt")));
+		// The download list comes in the background while the popup shows; the click waits for it, as a user would.
+		var ctrl = typeof(Launcher).GetField("ctrl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("MainObject").GetComponent<Launcher>());
+		var links = typeof(UpdateController).GetField("_downloadLink", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.True(Run(() => ((string[])links.GetValue(ctrl))[0] != null));
 		Popup<Button>("Confirm").onClick.Invoke();
 		Assert.Equal("http://127.0.0.1:18080/download/channel12.apk", Application.openedURL);
 		Assert.True(Application.isQuitting);
